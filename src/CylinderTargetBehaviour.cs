@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty concrete subclass, so Unity can add CylinderTargetAbstractBehaviour as a component.
+/// </summary>
+public class CylinderTargetBehaviour : CylinderTargetAbstractBehaviour
+{
+}
