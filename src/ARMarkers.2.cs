@@ -983,7 +983,7 @@ public class AssetBundleMarker : MonoBehaviour
 		// Loading by index takes priority, and the arm path is used only when loadBYIndex is
 		// false.
 		if (loadBYIndex) {
-			if (mlodkind == publicvirable.LodKind.Download) {
+			if (mlodkind == publicvirable.LodKind.Cloud) {
 
 				mPA.ld.LodSource (loadindex);
 				

@@ -157,6 +157,7 @@ public class LodIndexSource : MonoBehaviour
                     if (temars.movpath != "0")
                     {
                         publicvirable.tempAssetVersion = temars.version;
+                        publicvirable.tempAssetURL = temars.path + temars.name + "/";
                         publicvirable.temAssetPath = Application.persistentDataPath + "/" + temars.name + "/";
                         if (temars.movpath == "1")
                         {

@@ -68,9 +68,9 @@ public class tap_action : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Spin and zoom apply only while an action object is selected and auto rotation is the
+        // Spin and zoom apply only while an action object is selected and the AR camera is the
         // camera mode.
-        if (publicvirable.actionobj != null && publicvirable.CameraMod == publicvirable.RotMod.autoRot)
+        if (publicvirable.actionobj != null && publicvirable.CameraMod == publicvirable.CamMod.ARCamera)
         {
             float y = publicvirable.actionobj.rotation.eulerAngles.y;
             // Rebuilds the rotation from yaw alone, so any pitch or roll on the object is
@@ -119,7 +119,7 @@ public class tap_action : MonoBehaviour
                     {
                         orbitSpeedY = -dragInfo.delta.x * rotYSpeedModifier;
                     }
-                    else if (publicvirable.DeviceOrientInfo == publicvirable.Rotation.Counterclockwise)
+                    else if (publicvirable.DeviceOrientInfo == publicvirable.Rotation.Right)
                     {
                         orbitSpeedY = -dragInfo.delta.y * rotYSpeedModifier;
                     }
@@ -138,7 +138,7 @@ public class tap_action : MonoBehaviour
                     {
                         orbitSpeedY = dragInfo.delta.x * rotYSpeedModifier;
                     }
-                    else if (publicvirable.DeviceOrientInfo == publicvirable.Rotation.Counterclockwise)
+                    else if (publicvirable.DeviceOrientInfo == publicvirable.Rotation.Right)
                     {
                         orbitSpeedY = dragInfo.delta.y * rotYSpeedModifier;
                     }
