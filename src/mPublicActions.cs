@@ -148,7 +148,7 @@ public class mPublicActions : MonoBehaviour {
 		if(openbyuniweb)
 		{
 			Rect fixsize = new Rect(0,0,0,0);
-			uwa.OpenURL(false,fixsize,true,url,null,true,false,ifscale);
+			uwa.OpenURL(false,fixsize,true,url,delegate {},true,false,ifscale);
 		}
 		else
 		{
