@@ -58,6 +58,7 @@ public sealed class App : IDisposable
 		DataDir = Path.Combine(Path.GetTempPath(), "ar-tests-" + Environment.ProcessId, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataDir);
 		Engine.Reset();
+		ARCameraFeed.ShowPicture(null);
 		ResetStatics();
 		Application.persistentDataPath = DataDir;
 		Console.SetOut(log);

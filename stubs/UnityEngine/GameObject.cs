@@ -59,9 +59,27 @@ namespace UnityEngine
 				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) SerializedDefaults(c, 0);
 			Attach(c);
 			if (inScene) Engine.ComponentAdded(c);
 			return c;
+		}
+		// As Unity's serializer leaves a new script: strings "", arrays and lists empty, [Serializable] classes made.
+		static void SerializedDefaults(object o, int depth)
+		{
+			foreach (var f in SerializedFields(o.GetType()).Where(f => f.GetValue(o) == null))
+			{
+				var t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(o, "");
+				else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+				else if (depth < 7 && t.IsClass && t.IsSerializable && !t.IsGenericType && !t.FullName.StartsWith("System.") && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+				{
+					var v = Activator.CreateInstance(t);
+					SerializedDefaults(v, depth + 1);
+					f.SetValue(o, v);
+				}
+			}
 		}
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
