@@ -118,6 +118,7 @@ namespace UnityEngine
 			Screen.Reset();
 			Resources.Reset();
 			PlayerPrefs.Reset();
+			Random.InitState(0);
 		}
 
 		static bool Runs(MonoBehaviour b) { return !b.m_Destroyed && b.enabledFlag && b.go.activeInHierarchy; }
