@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Commands
 {
-	public const float FrameTime = 1f / 30f;
+	const float FrameTime = 1f / 30f;
 	static string[] servers;
 
 	/// <summary>Builds the main scene for these servers and runs its first frame.</summary>
@@ -24,12 +24,7 @@ public static class Commands
 			SceneBuilder.Build(servers);
 		};
 		SceneBuilder.Build(servers);
-		Frames(1);
-	}
-
-	public static void Frames(int n)
-	{
-		for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step(FrameTime);
+		Engine.Run(1, FrameTime);
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -45,7 +40,7 @@ public static class Commands
 			switch (a[0])
 			{
 				case "quit": return false;
-				case "wait": Frames((int)Math.Round(F(a[1]) * 30)); return !Engine.QuitRequested;
+				case "wait": Engine.Run((int)Math.Round(F(a[1]) * 30), FrameTime); return !Engine.QuitRequested;
 				case "dump": Console.Out.Write(Dump(a.Length > 1 ? line.Trim().Substring(5).Trim() : null)); return true;
 				case "see": ARCameraFeed.See(a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : ""); break;
 				case "marker": ARCameraFeed.ShowMarker(a[1]); break;
@@ -77,11 +72,11 @@ public static class Commands
 				default: Console.WriteLine("unknown command " + a[0]); return true;
 			}
 		}
-		catch (Exception e) when (!(e is OutOfMemoryException))
+		catch (Exception e)
 		{
 			Console.WriteLine("ERROR: " + a[0] + ": " + e.Message);
 		}
-		Frames(1);
+		Engine.Run(1, FrameTime);
 		return !Engine.QuitRequested;
 	}
 
@@ -91,7 +86,7 @@ public static class Commands
 	static readonly string[] Shown = { "text", "spriteName", "mainTexture", "clip", "isPlaying", "volume", "TrackableName", "CurrentStatus", "url", "MoviePath", "fieldOfView" };
 
 	/// <summary>The active objects (of the branch at path, or the whole scene), their components and what they show.</summary>
-	public static string Dump(string path = null)
+	static string Dump(string path)
 	{
 		var sb = new StringBuilder();
 		if (path != null)

@@ -110,8 +110,9 @@ public static class SceneBuilder
 		ptap.enabled = false;
 
 		var cloudReco = Obj("CloudReco");
-		Add<CloudRecoBehaviour>("CloudReco");
-		Add<CloudRecoEventHandler>("CloudReco").ImageTargetTemplate = target;
+		var crb = Add<CloudRecoBehaviour>("CloudReco");
+		var creh = Add<CloudRecoEventHandler>("CloudReco");
+		creh.ImageTargetTemplate = target;
 
 		for (int i = 0; i < 10; i++)
 		{
@@ -189,7 +190,7 @@ public static class SceneBuilder
 			menutrans[i] = Button("UI/WebToolbar/LMenu/" + webButtons[i], webButtons[i], Vector3.zero, new Vector3(0, -60 * (i + 1), 0)).transform;
 		Off(toolbar);
 
-		Add<UIFont>("UI/Font");
+		var font = Add<UIFont>("UI/Font");
 
 		// ---- the app's action objects ----
 		var mPA = Add<mPublicActions>("Actions");
@@ -271,10 +272,8 @@ public static class SceneBuilder
 			hideMessage = Obj("UI/HUD/Message"), hideMenu = Obj("UI/HUD/Menu"), hideCamera = camButton,
 			hideARcamBT = arButton, hideLcamBT = lButton, hidePcamBT = pButton
 		};
-		// The default presets keep the live camera picture (ChangeToARCamera applies them and would otherwise
-		// leave the AR camera off); the panorama preset shows its picture on the sphere.
-		cs.defaltL_Camera = new L_CameraInfo();
-		cs.Lod_Camera = new L_CameraInfo();
+		// The L_Camera presets keep their defaults (live camera picture); the panorama preset shows its
+		// picture on the sphere.
 		cs.defaltP_Camera = new P_CameraInfo { P_CameraPos = new Vector3(0, 2, 0), posScale = new Vector3(3, 0.01f, 3) };
 		cs.defaltP_Panocamera = new P_CameraInfo { HaveBG = true, bgtexture = Tex("panorama"), PenableRotate = false, posScale = new Vector3(3, 0.01f, 3) };
 
@@ -301,8 +300,8 @@ public static class SceneBuilder
 		uwa.menutrans = menutrans;
 
 		mPA.VufS = Add<VuforiaScanner>("Actions/VuforiaScanner");
-		mPA.CREH = cloudReco.GetComponent<CloudRecoEventHandler>();
-		mPA.CRB = cloudReco.GetComponent<CloudRecoBehaviour>();
-		mPA.uif = Obj("UI/Font").GetComponent<UIFont>();
+		mPA.CREH = creh;
+		mPA.CRB = crb;
+		mPA.uif = font;
 	}
 }

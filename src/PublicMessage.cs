@@ -32,7 +32,7 @@ public class PublicMessage : MonoBehaviour {
 	}
 	
 	void Start () {
-		if (nowMessage == null && MessagePanel != null) MessagePanel.SetActive(false);
+		MessagePanel.SetActive(false);
 	}
 	
 	void Update () {

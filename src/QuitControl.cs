@@ -33,11 +33,8 @@ public class QuitControl : MonoBehaviour {
 	
 	public void quitPanelexit()
 	{
-		if (QuitPanelIsOn)
-		{
-			quitPanel.SetActive(false);
-			QuitPanelIsOn = false;
-		}
+		quitPanel.SetActive(false);
+		QuitPanelIsOn = false;
 	}
 	
 	/// <summary>

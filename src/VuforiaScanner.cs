@@ -32,7 +32,7 @@ public class VuforiaScanner : MonoBehaviour {
 		lastPixels = pixels;
 		
 		Result result = reader.Decode(new RGBLuminanceSource(pixels, ARCameraFeed.Width, ARCameraFeed.Height, RGBLuminanceSource.BitmapFormat.RGBA32));
-		if (result == null || string.IsNullOrEmpty(result.Text)) return;
+		if (result == null) return;
 		
 		Debug.Log("QR: " + result.Text);
 		publicvirable.IsReadyScanQR = false;

@@ -17,6 +17,7 @@ public sealed class App : IDisposable
 	public static readonly string ContentDir = Path.Combine(Path.GetTempPath(), "ar-tests-" + Environment.ProcessId, "content");
 	public static readonly string ServerUrl = StartServer();
 	public readonly string DataDir;
+	static int runs;
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
 
@@ -58,6 +59,7 @@ public sealed class App : IDisposable
 		DataDir = Path.Combine(Path.GetTempPath(), "ar-tests-" + Environment.ProcessId, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataDir);
 		Engine.Reset();
+		UnityEngine.Random.InitState(++runs); // each run its own device id (LoadingManager draws part of it)
 		ARCameraFeed.ShowPicture(null);
 		ResetStatics();
 		Application.persistentDataPath = DataDir;

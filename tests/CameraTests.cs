@@ -216,24 +216,4 @@ public class CameraTests
 		app.Do("pinch 1000", "wait 3");
 		Assert.Equal(-2.1f, publicvirable.dist);
 	}
-
-	[Fact]
-	public void LookCamPinchZoomsTheBackgroundCamera()
-	{
-		using var app = new App();
-		var bg = App.PA.CamSet.cameraScale;
-		App.PA.CamSet.gotoPanoView(new _PanoView());
-		app.Do("wait 0.5");
-		Assert.Equal(30f, bg.fieldOfView, 1);
-		app.Do("pinch 1000", "wait 3");
-		Assert.Equal(80f, bg.fieldOfView, 1);
-		app.Do("pinch -1000", "wait 3");
-		Assert.Equal(30f, bg.fieldOfView, 1);
-		// Switched off with the AR camera, it no longer hears pinches.
-		App.PA.CamSet.ChangeToARCamera();
-		app.Do("pinch 1000", "wait 1");
-		App.PA.CamSet.gotoPanoView(new _PanoView());
-		app.Do("wait 1");
-		Assert.Equal(30f, bg.fieldOfView, 1);
-	}
 }

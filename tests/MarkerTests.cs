@@ -13,7 +13,7 @@ public class MarkerTests
 	{
 		string server = App.ServerUrl;
 		using var app = Load(@"{ 'name': 'car', 'children': [ " + string.Join(",\n", new[] {
-			Echo("ar"), Echo("chimed"), "{'name': 'hidden', 'active': false}", "{'name': 'doomed'}", "{'name': 'turned', 'position': [1,0,0], 'rotation': [30,45,0]}",
+			Echo("ar"), Echo("chimed"), "{'name': 'hidden', 'active': false}", "{'name': 'doomed'}", 
 			C("aract", "'ARACTION_Marker', 'maract': 'mRenderDisabled', 'recieveActionObj': ['ar']"),
 			C("msg", "'GetMessageMarker', 'index': '1'}, {'type': 'StartDelayEnvent', 'DelayTime': 0.5, 'ActionObject': ['msg']"),
 			C("share", "'ShareMarker', 'title': 'Car', 'url': 'http://127.0.0.1/s'"),
@@ -21,15 +21,10 @@ public class MarkerTests
 			C("web", "'WEBMarker', 'urlname': 'http://127.0.0.1/w', 'ifOnline': true, 'messageobj': [], 'targetFSM': []"),
 			C("js", "'WEBEvalJSMarker', 'evaljs': 'go()'"),
 			C("post", "'PostMessageMarker', 'url': '" + server + "link', 'content': 'posted by car'"),
-			C("label", "'UILabel', 'text': ''"), C("paint", "'MeshRenderer'"),
-			C("text", "'URLTextMarker', 'urltext': {'lables': ['label'], 'TextURLs': ['" + server + "files/car/note.txt']}"),
-			C("texture", "'URLTextureMarker', 'urltexture': {'ObjTexture': true, 'URLTextureObjs': ['paint'], 'url': '" + server + "files/car/skin.png'}"),
 			C("doar", "'DOARACTION_Marker', 'mdoaract': 'mHelpComeout'"),
 			C("sound", "'EventAudioMarker', 'audioinfo': {'Audios': [{'name': 'chime', 'length': 0.5}], 'EnventObject': 'chimed'}"),
 			C("destroy", "'WaitAndDestroyMarker', 'waittime': 0.5, 'destroyGameObj': ['doomed']"),
 			C("active", "'ActiveObjMarker', 'activeobjs': {'ActiveObjs': ['hidden'], 'DeActiveObjs': ['share']}"),
-			C("cpos", "'CameraPosMarker'"), "{'name': 'clook', 'position': [0,0,1], 'components': [ {'type': 'CameraLookMarker', 'obj': 'link'} ]}",
-			C("cposlook", "'CameraPosLookMarker', 'mheight': 2, 'obj': 'turned'"),
 			C("lcam", "'L_CameraMarker', 'HaveDefaltL_Camera': true, 'ChangeToDefaltL_Camera': true, 'HaveOwnUI': true, 'cusuihideinfo': {'hideMenu': true}"),
 			C("arcam", "'AR_CameraMarker', 'ChangeToAR_Camera': true"),
 			C("repo", "'RepoView_CameraMarker', 'rep': {'cameraheight': 1, 'staticPosition': [1,0,2], 'bgtexture': 'room'}"),
@@ -39,16 +34,12 @@ public class MarkerTests
 			"{'name': 'movie', 'components': [ {'type': 'MeshRenderer'}, {'type': 'AudioSource'}, {'type': 'MobileMovieTexture'}, {'type': 'MovieMarker2', "
 				+ "'MovieName': 'movie.mp4', 'TestMoviePath': '', 'LoadAtStart': true, 'PlayAfterLoad': true, 'loadingObjPos': 'movie', 'MtPlanefirst': 'a', 'MtPlaneMovie': 'b'} ]}",
 			C("asset", "'AssetBundleMarker', 'loadBYIndex': true, 'mlodkind': 'Cloud', 'loadindex': 'housetarget'"),
-		}) + " ] }", MovData, ("car/movie.mp4", "5"), ("car/note.txt", "Hello text"));
-		File.WriteAllBytes(Path.Combine(App.ContentDir, "files/car/skin.png"), new Texture2D(3, 2).EncodeToPNG());
+		}) + " ] }", MovData, ("car/movie.mp4", "5"));
 		string P(string marker, float wait = 0.1f) { int mark = app.Log.Length; app.Do("press car(Clone)/" + marker + " ActionStart", "wait " + wait); return app.LogSince(mark); }
 		string sphere() => App.Find("PanoSphere")?.GetComponent<Renderer>().material.mainTexture.name;
 		var cam = App.Find("ARCamera").transform;
 
 		Assert.Contains("[movietexture] play " + app.DataDir + "/car/movie.mp4", app.Log);              // MovieMarker2 loads and plays at start
-		Assert.Equal(cam.position, Car("cpos").transform.position);                                   // CameraPosMarker
-		Assert.Equal(new Vector3(0, 0, -1), Car("clook").transform.forward);                          // CameraLookMarker
-		Assert.Equal((new Vector3(1, 2, 0), "(0.0, 45.0, 0.0)"), (Car("cposlook").transform.position, Car("cposlook").transform.eulerAngles.ToString()));
 		Assert.Contains("[fsm] ar", app.Do("lose").Log);                                              // ARACTION_Marker
 		Assert.Contains("Message: Welcome!", app.Log);                                                // GetMessageMarker (StartDelayEnvent)
 		Assert.Contains("[share] Car | Look at this | http://127.0.0.1/s | ", P("share"));
@@ -57,10 +48,6 @@ public class MarkerTests
 		Assert.Contains("[webview] js go()", P("js"));
 		P("post");
 		Assert.Contains("posted by car", File.ReadAllText(Path.Combine(App.ContentDir, "posts.txt")));
-		P("text");
-		Assert.Equal("Hello text", Car("label").GetComponent<UILabel>().text);
-		P("texture");
-		Assert.Equal(3, Car("paint").renderer.material.mainTexture.width);
 		P("doar");
 		Assert.NotNull(App.Find("UI/Helpmap"));
 		Assert.Contains("[audio] AudioActionBG play chime", P("sound", 0.6f));

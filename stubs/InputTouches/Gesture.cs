@@ -1,7 +1,5 @@
 // Stand-in for the touch-gesture package (InputTouches): the gesture events the scripts listen to, raised by the
 // host for what the fingers do, and the tap detector's charge mode.
-using System;
-using System.Linq;
 using UnityEngine;
 
 public class Tap
@@ -49,17 +47,11 @@ public static class Gesture
 	public static event MFDraggingHandler onMFDraggingE;
 	public static event PinchHandler onPinchE;
 
-	// The listeners, less those whose object is destroyed.
-	static T[] Live<T>(T handlers) where T : Delegate
-	{
-		if (handlers == null) return new T[0];
-		return handlers.GetInvocationList().Where(d => !(d.Target is UnityEngine.Object o && o == null)).Cast<T>().ToArray();
-	}
-
-	public static void MultiTap(Tap tap) { foreach (var h in Live(onMultiTapE)) h(tap); }
-	public static void DoubleTap(Vector2 pos) { foreach (var h in Live(onDoubleTapE)) h(pos); }
-	public static void LongTap(Tap tap) { foreach (var h in Live(onLongTapE)) h(tap); }
-	public static void Dragging(DragInfo dragInfo) { foreach (var h in Live(onDraggingE)) h(dragInfo); }
-	public static void MFDragging(DragInfo dragInfo) { foreach (var h in Live(onMFDraggingE)) h(dragInfo); }
-	public static void Pinch(PinchInfo pinchInfo) { foreach (var h in Live(onPinchE)) h(pinchInfo); }
+	// Listeners subscribe in OnEnable and leave in OnDisable (which the engine also runs on Destroy).
+	public static void MultiTap(Tap tap) { onMultiTapE?.Invoke(tap); }
+	public static void DoubleTap(Vector2 pos) { onDoubleTapE?.Invoke(pos); }
+	public static void LongTap(Tap tap) { onLongTapE?.Invoke(tap); }
+	public static void Dragging(DragInfo dragInfo) { onDraggingE?.Invoke(dragInfo); }
+	public static void MFDragging(DragInfo dragInfo) { onMFDraggingE?.Invoke(dragInfo); }
+	public static void Pinch(PinchInfo pinchInfo) { onPinchE?.Invoke(pinchInfo); }
 }

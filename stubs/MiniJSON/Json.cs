@@ -1,8 +1,6 @@
 // Stand-in for MiniJSON's Json class (JSON to and from Dictionary/List/string/long/double/bool/null), over System.Text.Json.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -61,7 +59,8 @@ namespace MiniJSON
 				case null: w.WriteNullValue(); break;
 				case string s: w.WriteStringValue(s); break;
 				case bool b: w.WriteBooleanValue(b); break;
-				case char c: w.WriteStringValue(c.ToString()); break;
+				case long n: w.WriteNumberValue(n); break;
+				case double f: w.WriteNumberValue(f); break;
 				case IDictionary d:
 					w.WriteStartObject();
 					foreach (DictionaryEntry p in d)
@@ -76,13 +75,6 @@ namespace MiniJSON
 					foreach (var i in list) Write(w, i);
 					w.WriteEndArray();
 					break;
-				case float f: w.WriteNumberValue(f); break;
-				case double f: w.WriteNumberValue(f); break;
-				case decimal f: w.WriteNumberValue(f); break;
-				case ulong u: w.WriteNumberValue(u); break;
-				case Enum e: w.WriteNumberValue(Convert.ToInt64(e)); break;
-				case IConvertible n when n.GetTypeCode() >= TypeCode.SByte && n.GetTypeCode() <= TypeCode.Int64:
-					w.WriteNumberValue(n.ToInt64(CultureInfo.InvariantCulture)); break;
 				default: w.WriteStringValue(v.ToString()); break;
 			}
 		}

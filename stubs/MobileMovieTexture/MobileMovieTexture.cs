@@ -29,7 +29,7 @@ public class MobileMovieTexture : MonoBehaviour
 
 	public void Play()
 	{
-		string path = MoviePath ?? "";
+		string path = MoviePath;
 		if (!Path.IsPathRooted(path)) path = Path.Combine(Application.streamingAssetsPath, path);
 		float length;
 		if (!File.Exists(path) || !float.TryParse(File.ReadAllText(path).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out length))

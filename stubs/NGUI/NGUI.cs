@@ -23,6 +23,6 @@ public class UIPanel : MonoBehaviour { }
 
 public class UICamera : MonoBehaviour
 {
-	// The UI object under the current touch (the host sets it for touches on UI).
+	// The UI object under the current touch: always none here, touches reach the scene.
 	public static GameObject hoveredObject;
 }

@@ -1,14 +1,7 @@
-// Stand-in for Photon's hashtable (ExitGames.Client.Photon.Hashtable): a dictionary whose missing keys read as null.
+// Stand-in for Photon's hashtable (ExitGames.Client.Photon.Hashtable): the project only names the type.
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon
 {
-	public class Hashtable : Dictionary<object, object>
-	{
-		public new object this[object key]
-		{
-			get { object v; return TryGetValue(key, out v) ? v : null; }
-			set { base[key] = value; }
-		}
-	}
+	public class Hashtable : Dictionary<object, object> { }
 }

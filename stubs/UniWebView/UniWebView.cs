@@ -30,7 +30,7 @@ public class UniWebView : MonoBehaviour
 		var views = new List<UniWebView>();
 		foreach (var go in Engine.AllObjects()) views.AddRange(go.GetComponents<UniWebView>());
 		foreach (var v in views)
-			if (v != null && v.OnReceivedMessage != null) v.OnReceivedMessage(v, new UniWebViewMessage(url));
+			if (v.OnReceivedMessage != null) v.OnReceivedMessage(v, new UniWebViewMessage(url));
 	}
 
 	public void Load()

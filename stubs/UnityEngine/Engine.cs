@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (no such class in Unity): the scene, the life cycle (Awake, OnEnable,
-// Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines, Invoke and deferred Destroy.
-// The host and the tests drive it: Step/Run frames, Reset, LevelLoader, QuitRequested, ResourcesPath.
+// Start, Update, OnGUI, OnDisable), coroutines, InvokeRepeating and end-of-frame Destroy.
+// The host and the tests drive it: Run and Step frames, LoadScene, UnloadScene, Reset, LevelLoader, QuitRequested, ResourcesPath.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,10 +12,10 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		static readonly List<GameObject> roots = new List<GameObject>();
+		internal static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(Object obj, float due)> toDestroy = new List<(Object, float)>();
+		internal static readonly List<Object> toDestroy = new List<Object>();
 		internal static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 		internal static string pendingLevel;
 		static bool loading;
@@ -27,12 +27,7 @@ namespace UnityEngine
 		internal class InvokeCall { public MonoBehaviour owner; public string method; public float due, rate; }
 
 		// Every object of the scene, roots and children, active or not (depth first).
-		public static IEnumerable<GameObject> AllObjects()
-		{
-			var list = new List<GameObject>();
-			foreach (var r in roots.ToList()) list.AddRange(Subtree(r).Select(t => t.gameObject));
-			return list;
-		}
+		public static IEnumerable<GameObject> AllObjects() { return roots.SelectMany(r => Subtree(r)).Select(t => t.gameObject).ToList(); }
 		internal static List<Transform> Subtree(GameObject go)
 		{
 			var list = new List<Transform>();
@@ -40,36 +35,37 @@ namespace UnityEngine
 			Walk(go.transform);
 			return list;
 		}
+		static List<MonoBehaviour> Behaviours(GameObject go) { return Subtree(go).SelectMany(t => t.gameObject.components.OfType<MonoBehaviour>()).ToList(); }
 
-		// One frame: time, input, Start, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, Destroy, LoadLevel.
+		// The host's and the tests' entry: frames of dt seconds, until the app quits.
+		public static void Run(int frames, float dt)
+		{
+			for (int i = 0; i < frames && !QuitRequested; i++) Step(dt);
+		}
+
+		// One frame: time, input, Start, Update, Invoke, coroutines, OnGUI, end of frame, Destroy, LoadLevel.
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
 			GUI.BeginFrame();
 			foreach (var b in behaviours.ToList())
-				if (Runs(b) && !b.m_Started)
+				if (b.m_Live && !b.m_Started)
 				{
 					b.m_Started = true;
-					var m = Messages.FindMethod(b.GetType(), "Start", 0);
-					if (m != null && Call(b, m, null) is IEnumerator e) b.StartCoroutine(e);
+					if (CallMessage(b, "Start") is IEnumerator e) b.StartCoroutine(e);
 				}
 			CallAll("Update");
 			RunInvokes();
 			foreach (var c in coroutines.ToList())
-				if (!c.done && Alive(c) && c.yieldFrame < Time.frameCount && !(c.waitFor is WaitForEndOfFrame)
-					&& (!(c.waitFor is Coroutine k) || k.done) && (!(c.waitFor is WWW w) || w.isDone) && (!(c.waitFor is WaitForSeconds) || Time.time >= c.resumeAt))
+				if (!c.done && c.yieldFrame < Time.frameCount && Time.time >= c.resumeAt && !(c.waitFor is WaitForEndOfFrame) && (!(c.waitFor is Coroutine k) || k.done))
 					Advance(c);
-			CallAll("LateUpdate");
 			CallAll("OnGUI");
 			foreach (var c in coroutines.Where(c => c.waitFor is WaitForEndOfFrame).ToList())
-				if (!c.done && Alive(c)) Advance(c);
-			foreach (var d in toDestroy.ToList())
-				if (d.due <= Time.time)
-				{
-					toDestroy.Remove(d);
-					if (d.obj is GameObject go) DestroyNow(go); else DestroyNow((Component)d.obj);
-				}
+				if (!c.done) Advance(c);
+			var dead = toDestroy.ToList();
+			toDestroy.Clear();
+			foreach (var o in dead) Object.DestroyImmediate(o);
 			coroutines.RemoveAll(c => c.done);
 			Input.EndFrame();
 			GUI.EndFrame();
@@ -81,18 +77,14 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Run(int frames, float dt) { for (int i = 0; i < frames; i++) Step(dt); }
-
 		// Builds a scene as Unity loads one: every object, component and field is in place before the
 		// first Awake/OnEnable runs.
 		public static void LoadScene(Action build)
 		{
-			bool outer = !loading;
 			loading = true;
 			try { build(); }
-			finally { if (outer) loading = false; }
-			if (!outer) return;
-			foreach (var r in roots.ToList()) if (r.activeInHierarchy) Activate(r);
+			finally { loading = false; }
+			foreach (var r in roots.ToList()) Activate(r);
 		}
 
 		// Destroys every object of the scene now (as a level change does), stopping coroutines and Invokes.
@@ -116,22 +108,14 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Screen.Reset();
-			Resources.Reset();
 			PlayerPrefs.Reset();
 			Random.InitState(0);
 		}
 
-		static bool Runs(MonoBehaviour b) { return !b.m_Destroyed && b.enabledFlag && b.go.activeInHierarchy; }
-		static bool Alive(Coroutine c) { return !c.owner.m_Destroyed && c.owner.go.activeInHierarchy; }
-
 		static void CallAll(string name)
 		{
 			foreach (var b in behaviours.ToList())
-				if (b.m_Started && Runs(b))
-				{
-					var m = Messages.FindMethod(b.GetType(), name, 0);
-					if (m != null) Call(b, m, null);
-				}
+				if (b.m_Started && b.m_Live) CallMessage(b, name);
 		}
 
 		// Calls a script method; an exception is logged (as Unity does) and the frame goes on.
@@ -142,12 +126,12 @@ namespace UnityEngine
 			catch (ArgumentException e) { LogException(e); }
 			return null;
 		}
-		static void CallMessage(MonoBehaviour b, string name)
+		static object CallMessage(MonoBehaviour b, string name)
 		{
 			var m = Messages.FindMethod(b.GetType(), name, 0);
-			if (m != null) Call(b, m, null);
+			return m == null ? null : Call(b, m, null);
 		}
-		internal static void LogException(Exception e)
+		static void LogException(Exception e)
 		{
 			var frame = new System.Diagnostics.StackTrace(e, false).GetFrames()?.FirstOrDefault(f => f.GetMethod()?.DeclaringType?.Assembly.GetName().Name == "Program");
 			string at = "";
@@ -162,28 +146,19 @@ namespace UnityEngine
 		}
 
 		// ---- scene membership and activation ----
-		internal static void AddRoot(GameObject go) { if (go.inScene && !roots.Contains(go)) roots.Add(go); }
-		internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
-
 		internal static void AddToScene(GameObject go)
 		{
-			foreach (var t in Subtree(go))
-			{
-				t.gameObject.inScene = true;
-				behaviours.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
-			}
-			if (go.transform.parent == null) AddRoot(go);
-			if (go.activeInHierarchy && !loading) Activate(go);
+			foreach (var t in Subtree(go)) t.gameObject.inScene = true;
+			behaviours.AddRange(Behaviours(go));
+			roots.Add(go);
+			if (!loading) Activate(go);
 		}
 
 		internal static void ComponentAdded(Component c)
 		{
 			if (!(c is MonoBehaviour b)) return;
 			behaviours.Add(b);
-			if (loading || !b.go.activeInHierarchy) return;
-			b.m_Awoken = true;
-			CallMessage(b, "Awake");
-			if (b.enabledFlag && !b.m_Live && !b.m_Destroyed && b.go.activeInHierarchy) { b.m_Live = true; CallMessage(b, "OnEnable"); }
+			if (!loading) Wake(b);
 		}
 
 		internal static void ActivationChanged(GameObject go, bool was)
@@ -193,64 +168,43 @@ namespace UnityEngine
 			if (now) Activate(go); else Deactivate(go);
 		}
 
-		// The behaviours of go and of its descendants that follow its activity (inactive children's branches skipped).
-		static IEnumerable<MonoBehaviour> ActiveBehaviours(GameObject go)
+		internal static void EnabledChanged(Behaviour beh)
 		{
-			var list = new List<MonoBehaviour>();
-			void Walk(Transform t)
-			{
-				if (t != go.transform && !t.gameObject.activeSelfFlag) return;
-				list.AddRange(t.gameObject.components.OfType<MonoBehaviour>());
-				foreach (var c in t.children) Walk(c);
-			}
-			Walk(go.transform);
-			return list;
+			if (loading || !(beh is MonoBehaviour b)) return;
+			if (b.enabledFlag) Wake(b); else Sleep(b);
 		}
 
-		static void Activate(GameObject go)
-		{
-			foreach (var b in ActiveBehaviours(go))
-			{
-				if (b.m_Destroyed || !b.go.activeInHierarchy) continue;
-				if (!b.m_Awoken) { b.m_Awoken = true; CallMessage(b, "Awake"); }
-				if (b.enabledFlag && !b.m_Live && !b.m_Destroyed && b.go.activeInHierarchy) { b.m_Live = true; CallMessage(b, "OnEnable"); }
-			}
-		}
+		static void Activate(GameObject go) { foreach (var b in Behaviours(go)) Wake(b); }
 
 		static void Deactivate(GameObject go)
 		{
-			foreach (var b in ActiveBehaviours(go))
+			foreach (var b in Behaviours(go))
 			{
-				StopCoroutines(c => c.owner == b);
-				if (b.m_Live) { b.m_Live = false; CallMessage(b, "OnDisable"); }
+				StopCoroutines(b);
+				Sleep(b);
 			}
 		}
 
-		internal static void EnabledChanged(Behaviour beh)
+		// Awake once, then OnEnable, for a behaviour on an active object.
+		static void Wake(MonoBehaviour b)
 		{
-			if (loading || !(beh is MonoBehaviour b) || b.m_Destroyed || !b.go.activeInHierarchy) return;
-			if (b.enabledFlag && !b.m_Live) { b.m_Live = true; CallMessage(b, "OnEnable"); }
-			else if (!b.enabledFlag && b.m_Live) { b.m_Live = false; CallMessage(b, "OnDisable"); }
+			if (b.m_Destroyed || !b.go.activeInHierarchy) return;
+			if (!b.m_Awoken) { b.m_Awoken = true; CallMessage(b, "Awake"); }
+			if (b.enabledFlag && !b.m_Live && b.go.activeInHierarchy) { b.m_Live = true; CallMessage(b, "OnEnable"); }
+		}
+
+		static void Sleep(MonoBehaviour b)
+		{
+			if (b.m_Live) { b.m_Live = false; CallMessage(b, "OnDisable"); }
 		}
 
 		// ---- destruction ----
-		internal static void DestroyLater(Object obj, float t)
-		{
-			if (!toDestroy.Any(d => ReferenceEquals(d.obj, obj))) toDestroy.Add((obj, Time.time + t));
-		}
-
 		internal static void DestroyNow(GameObject go)
 		{
-			if (go.m_Destroyed) return;
-			var tree = Subtree(go);
 			if (go.activeInHierarchy) Deactivate(go);
-			foreach (var t in tree)
-				foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (b.m_Awoken && !b.m_Destroyed) { b.m_Awoken = false; CallMessage(b, "OnDestroy"); }
-			if (go.m_Destroyed) return;
-			if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+			go.transform.parent?.children.Remove(go.transform);
 			roots.Remove(go);
-			foreach (var t in tree)
+			foreach (var t in Subtree(go))
 			{
 				t.gameObject.m_Destroyed = true;
 				foreach (var c in t.gameObject.components) Forget(c);
@@ -259,13 +213,7 @@ namespace UnityEngine
 
 		internal static void DestroyNow(Component c)
 		{
-			if (c.m_Destroyed) return;
-			if (c is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
-			if (c is MonoBehaviour b)
-			{
-				if (b.m_Live) { b.m_Live = false; CallMessage(b, "OnDisable"); }
-				if (b.m_Awoken) { b.m_Awoken = false; CallMessage(b, "OnDestroy"); }
-			}
+			if (c is MonoBehaviour b) Sleep(b);
 			c.go.components.Remove(c);
 			Forget(c);
 		}
@@ -275,20 +223,19 @@ namespace UnityEngine
 			c.m_Destroyed = true;
 			if (!(c is MonoBehaviour b)) return;
 			behaviours.Remove(b);
-			StopCoroutines(x => x.owner == b);
+			StopCoroutines(b);
 			invokes.RemoveAll(i => i.owner == b);
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (routine == null) return null;
-			if (owner.go == null || !owner.go.activeInHierarchy)
+			if (!owner.go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -304,12 +251,8 @@ namespace UnityEngine
 			if (!more) { Finish(c); return; }
 			c.waitFor = c.routine.Current;
 			c.yieldFrame = Time.frameCount;
-			if (c.waitFor is WaitForSeconds ws) c.resumeAt = Time.time + ws.seconds;
-			else if (c.waitFor is Coroutine inner)
-			{
-				if (inner.done) c.waitFor = null;
-				else inner.waiter = c;
-			}
+			c.resumeAt = c.waitFor is WaitForSeconds ws ? Time.time + ws.seconds : 0f;
+			if (c.waitFor is Coroutine inner) inner.waiter = c;
 		}
 
 		static void Finish(Coroutine c)
@@ -317,41 +260,35 @@ namespace UnityEngine
 			c.done = true;
 			var w = c.waiter;
 			c.waiter = null;
-			if (w != null && !w.done && Alive(w)) Advance(w);
+			if (w != null && !w.done) Advance(w);
 		}
 
-		internal static void StopCoroutines(Predicate<Coroutine> which)
+		static void StopCoroutines(MonoBehaviour owner)
 		{
-			foreach (var c in coroutines.Where(c => !c.done && which(c)).ToList()) c.done = true;
+			foreach (var c in coroutines) if (c.owner == owner) c.done = true;
 		}
 
-		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
-		{
-			invokes.Add(new InvokeCall { owner = owner, method = method, due = Time.time + time, rate = rate });
-		}
-
+		// ---- InvokeRepeating ----
 		static void RunInvokes()
 		{
-			foreach (var i in invokes.ToList())
+			foreach (var i in invokes.Where(i => i.due <= Time.time).ToList())
 			{
-				if (i.due > Time.time || !invokes.Contains(i)) continue;
+				if (!invokes.Contains(i)) continue;
 				if (i.rate > 0) i.due += i.rate; else invokes.Remove(i);
-				if (i.owner.m_Destroyed) { invokes.Remove(i); continue; }
 				var m = Messages.FindMethod(i.owner.GetType(), i.method, 0);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 				else Call(i.owner, m, null);
 			}
 		}
 
-		// A type by name among all loaded assemblies (script and stand-in components named in prefabs).
+		// A component type by name among all loaded assemblies (script and stand-in components named in prefabs).
 		internal static Type FindType(string name)
 		{
 			if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "Program"))
 				try { Assembly.Load("Program"); } catch (Exception) { }
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				var t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
+				var t = asm.GetType(name);
 				if (t != null) return t;
 			}
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())

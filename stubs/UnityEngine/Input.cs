@@ -5,24 +5,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
-	public sealed class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
-	}
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> pendingAxes = new Dictionary<string, float>(), axes = new Dictionary<string, float>();
-		static Gyroscope gyroscope;
-
 		public static Vector3 acceleration { get; set; }
-		public static Gyroscope gyro { get { return gyroscope ?? (gyroscope = new Gyroscope()); } }
+		public static Gyroscope gyro { get; } = new Gyroscope();
 
 		// hooks: a key pressed / an axis value for the next frame
 		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
@@ -38,7 +30,7 @@ namespace UnityEngine
 			pendingAxes.Clear();
 		}
 		internal static void EndFrame() { keys.Clear(); axes.Clear(); }
-		internal static void Reset() { EndFrame(); pendingKeys.Clear(); pendingAxes.Clear(); acceleration = Vector3.zero; gyroscope = null; }
+		internal static void Reset() { EndFrame(); pendingKeys.Clear(); pendingAxes.Clear(); acceleration = Vector3.zero; }
 	}
 
 	public static class Screen
@@ -47,7 +39,7 @@ namespace UnityEngine
 
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 
 		// Turning the phone: landscape makes the screen wider than high, portrait the other way round.
 		public static ScreenOrientation orientation
@@ -57,14 +49,12 @@ namespace UnityEngine
 			{
 				if (value == screenOrientation) return;
 				screenOrientation = value;
-				bool landscape = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
-				bool portrait = value == ScreenOrientation.Portrait || value == ScreenOrientation.PortraitUpsideDown;
-				if ((landscape && height > width) || (portrait && width > height)) { int w = width; width = height; height = w; }
+				if ((value == ScreenOrientation.LandscapeLeft) == (height > width)) { int w = width; width = height; height = w; }
 				Debug.Log("[orientation] " + value);
 			}
 		}
 
-		internal static void Reset() { width = 720; height = 1280; screenOrientation = ScreenOrientation.Portrait; sleepTimeout = SleepTimeout.SystemSetting; }
+		internal static void Reset() { width = 720; height = 1280; screenOrientation = ScreenOrientation.Portrait; }
 	}
 
 	public static class GUI

@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public float pitch { get; set; } = 1f;
 		public float volume { get { return volumeField; } set { volumeField = Mathf.Clamp01(value); } }
 
 		// A new clip stops what was playing.
@@ -28,11 +27,9 @@ namespace UnityEngine
 			set { if (!ReferenceEquals(value, clipField)) { playing = paused = false; } clipField = value; }
 		}
 
-		float Length { get { return clipField != null ? clipField.length : 0f; } }
-
 		public bool isPlaying
 		{
-			get { return (playing && clipField != null && (loop || Time.time - startTime < Length)) || Time.time < oneShotEnd; }
+			get { return (playing && (loop || Time.time - startTime < clipField.length)) || Time.time < oneShotEnd; }
 		}
 
 		// Resumes after Pause, otherwise starts the clip from the beginning.
@@ -48,7 +45,7 @@ namespace UnityEngine
 		{
 			if (!playing || !isPlaying) return;
 			pausedAt = Time.time - startTime;
-			if (loop && Length > 0) pausedAt %= Length;
+			if (loop && clipField.length > 0) pausedAt %= clipField.length;
 			playing = false; paused = true;
 			Debug.Log("[audio] " + name + " pause " + clipField.name);
 		}
@@ -61,7 +58,6 @@ namespace UnityEngine
 			if (was) Debug.Log("[audio] " + name + " stop");
 		}
 
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip == null) return;

@@ -15,7 +15,7 @@ namespace UnityEngine
 			get { return mats.Length > 0 ? mats[0] : null; }
 			set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = value != null ? (Material[])value.Clone() : new Material[0]; } }
+		public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
 
 		// First access gives this renderer its own copy of the shared material (as in Unity).
 		public Material material
@@ -54,18 +54,16 @@ namespace UnityEngine
 		public Material(Material source) { name = source.name; props = new Dictionary<string, object>(source.props); }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return Get<Texture>("_MainTex", null); } set { props["_MainTex"] = value; } }
 
 		T Get<T>(string key, T fallback) { return props.TryGetValue(key, out var v) && v is T t ? t : fallback; }
 		public void SetColor(string name, Color value) { props[name] = value; }
-		public Color GetColor(string name) { return Get(name, Color.white); }
+		public Color GetColor(string name) { return Get(name, new Color(1, 1, 1)); }
 		public void SetVector(string name, Vector4 value) { props[name] = value; }
-		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+		public Vector4 GetVector(string name) { return Get(name, default(Vector4)); }
 		public void SetTextureOffset(string name, Vector2 value) { props[name + "@offset"] = value; }
-		public Vector2 GetTextureOffset(string name) { return Get(name + "@offset", Vector2.zero); }
+		public Vector2 GetTextureOffset(string name) { return Get(name + "@offset", default(Vector2)); }
 		public void SetTextureScale(string name, Vector2 value) { props[name + "@scale"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "@scale", Vector2.one); }
+		public Vector2 GetTextureScale(string name) { return Get(name + "@scale", new Vector2(1, 1)); }
 	}
 }

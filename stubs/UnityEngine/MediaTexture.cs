@@ -5,32 +5,28 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum FilterMode { Bilinear = 1 }
 
 	public class Texture : Object
 	{
-		public virtual int width { get { return 0; } }
-		public virtual int height { get { return 0; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; } = 1;
+		public int width { get; internal set; }
+		public int height { get; internal set; }
+		public FilterMode filterMode { get; set; }
+		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
-		int w, h;
 		Color32[] pixels;
+		TextureFormat format;
 
-		public TextureFormat format { get; private set; }
-		public override int width { get { return w; } }
-		public override int height { get { return h; } }
-
-		public Texture2D() : this(0, 0) { }
+		internal Texture2D() : this(0, 0) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			w = width; h = height; this.format = format;
-			pixels = new Color32[w * h];
+			this.width = width; this.height = height; this.format = format;
+			pixels = new Color32[width * height];
 			if (format == TextureFormat.RGB24) for (int i = 0; i < pixels.Length; i++) pixels[i].a = 255;
 		}
 
@@ -39,23 +35,20 @@ namespace UnityEngine
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors)
 		{
-			if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
 			for (int i = 0; i < pixels.Length; i++) pixels[i] = Fix(colors[i]);
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		// Copies the screen rectangle (pixels from the bottom left) to (destX, destY); the screen is blank.
-		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			int x0 = (int)source.x, y0 = (int)source.y, rw = (int)source.width, rh = (int)source.height;
 			for (int y = 0; y < rh; y++)
 				for (int x = 0; x < rw; x++)
 				{
 					int sx = x0 + x, sy = y0 + y, tx = destX + x, ty = destY + y;
-					if (sx < 0 || sy < 0 || sx >= Screen.width || sy >= Screen.height || tx < 0 || ty < 0 || tx >= w || ty >= h) continue;
-					pixels[ty * w + tx] = new Color32(0, 0, 0, 255);
+					if (sx < 0 || sy < 0 || sx >= Screen.width || sy >= Screen.height || tx < 0 || ty < 0 || tx >= width || ty >= height) continue;
+					pixels[ty * width + tx] = new Color32(0, 0, 0, 255);
 				}
 		}
 
@@ -65,30 +58,30 @@ namespace UnityEngine
 			StbImageSharp.ImageResult img;
 			try { img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
 			catch (Exception) { return false; }
-			w = img.Width; h = img.Height;
+			width = img.Width; height = img.Height;
 			format = data[0] == 0x89 ? TextureFormat.RGBA32 : TextureFormat.RGB24; // PNG keeps alpha, JPG has none
-			pixels = new Color32[w * h];
-			for (int y = 0; y < h; y++)
-				for (int x = 0; x < w; x++)
+			pixels = new Color32[width * height];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
 				{
-					int s = ((h - 1 - y) * w + x) * 4;
-					pixels[y * w + x] = Fix(new Color32(img.Data[s], img.Data[s + 1], img.Data[s + 2], img.Data[s + 3]));
+					int s = ((height - 1 - y) * width + x) * 4;
+					pixels[y * width + x] = Fix(new Color32(img.Data[s], img.Data[s + 1], img.Data[s + 2], img.Data[s + 3]));
 				}
 			return true;
 		}
 
 		public byte[] EncodeToPNG()
 		{
-			var data = new byte[w * h * 4];
-			for (int y = 0; y < h; y++)
-				for (int x = 0; x < w; x++)
+			var data = new byte[width * height * 4];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
 				{
-					Color32 c = pixels[y * w + x];
-					int d = ((h - 1 - y) * w + x) * 4;
+					Color32 c = pixels[y * width + x];
+					int d = ((height - 1 - y) * width + x) * 4;
 					data[d] = c.r; data[d + 1] = c.g; data[d + 2] = c.b; data[d + 3] = c.a;
 				}
 			using var stream = new MemoryStream();
-			new StbImageWriteSharp.ImageWriter().WritePng(data, w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+			new StbImageWriteSharp.ImageWriter().WritePng(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
 			return stream.ToArray();
 		}
 	}

@@ -1,9 +1,8 @@
 // Stand-in for Unity's MonoBehaviour: life-cycle state, coroutines (StartCoroutine/StopCoroutine),
-// Invoke/InvokeRepeating/CancelInvoke, print; plus Unity's yield instructions and Coroutine.
+// InvokeRepeating/CancelInvoke, print; plus Unity's yield instructions, Coroutine and SendMessage.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -14,57 +13,38 @@ namespace UnityEngine
 
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		// Unity stops by name only the coroutines started by name, and the project starts none that way.
+		public void StopCoroutine(string methodName) { }
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
-			var m = Messages.FindMethod(GetType(), methodName, value != null ? 1 : 0) ?? Messages.FindMethod(GetType(), methodName, -1);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			var args = m.GetParameters().Length == 0 ? null : new[] { value };
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+			Engine.invokes.Add(new Engine.InvokeCall { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
 		}
-
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
-
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Any(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
-		// what it waits for: null (a frame), a time, the end of the frame, a WWW or another Coroutine
+		// what it waits for: null (a frame), a time, the end of the frame or another Coroutine
 		internal object waitFor;
 		internal float resumeAt;
 		internal int yieldFrame;
 		internal Coroutine waiter;
 	}
 
-	// SendMessage/BroadcastMessage: every MonoBehaviour of an active object with a method of that name
+	// SendMessage: every MonoBehaviour of an active object with a method of that name
 	// (public or not, base classes included); an IEnumerator result is started as a coroutine.
 	static class Messages
 	{
@@ -81,53 +61,23 @@ namespace UnityEngine
 		{
 			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && (paramCount < 0 || m.GetParameters().Length == paramCount)) return m;
+					if (m.Name == name && m.GetParameters().Length == paramCount) return m;
 			return null;
 		}
 
 		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
 		{
-			if (!Deliver(go, name, value, hasValue) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, SendMessageOptions options)
-		{
 			bool any = false;
-			foreach (var t in Engine.Subtree(go)) any |= Deliver(t.gameObject, name, value, true);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-		}
-
-		static bool Deliver(GameObject go, string name, object value, bool hasValue)
-		{
-			if (go == null || !go.activeInHierarchy) return false;
-			bool any = false;
-			foreach (var c in go.components.ToArray())
-			{
-				if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;
-				var m = (hasValue ? FindMethod(c.GetType(), name, 1) : null) ?? FindMethod(c.GetType(), name, 0) ?? FindMethod(c.GetType(), name, -1);
-				if (m == null) continue;
-				any = true;
-				var ps = m.GetParameters();
-				object[] args = null;
-				if (ps.Length == 1)
+			if (go.activeInHierarchy)
+				foreach (var c in go.components.ToArray())
 				{
-					if (!hasValue && !ps[0].IsOptional)
-					{
-						Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": calling function " + name + " with no parameters but the function requires 1.");
-						continue;
-					}
-					args = new[] { hasValue ? value : ps[0].DefaultValue };
+					if (!(c is MonoBehaviour mb) || c.m_Destroyed) continue;
+					var m = (hasValue ? FindMethod(c.GetType(), name, 1) : null) ?? FindMethod(c.GetType(), name, 0);
+					if (m == null) continue;
+					any = true;
+					if (Engine.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value }) is IEnumerator e) mb.StartCoroutine(e);
 				}
-				else if (ps.Length > 1)
-				{
-					Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": it takes " + ps.Length + " parameters.");
-					continue;
-				}
-				var result = Engine.Call(mb, m, args);
-				if (result is IEnumerator e) mb.StartCoroutine(e);
-			}
-			return any;
+			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 	}
 }

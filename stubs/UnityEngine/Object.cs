@@ -25,11 +25,10 @@ namespace UnityEngine
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (IsNull(obj)) return;
-			if (obj is GameObject || obj is Component) Engine.DestroyLater(obj, t);
+			if (obj is GameObject || obj is Component) Engine.toDestroy.Add(obj);
 			else obj.m_Destroyed = true;
 		}
 		public static void DestroyImmediate(Object obj)
@@ -40,46 +39,32 @@ namespace UnityEngine
 			else obj.m_Destroyed = true;
 		}
 
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		// Like Unity: only objects of the scene that are active (components on active objects)
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object FindObjectOfType(Type type)
 		{
-			var found = new List<Object>();
 			foreach (var go in Engine.AllObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (var c in go.components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found.ToArray();
+				if (go.activeInHierarchy)
+					foreach (var c in go.components) if (type.IsInstanceOfType(c)) return c;
+			return null;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
-
-		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		public static Object Instantiate(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null) return CopyAsset(original);
+			var src = (GameObject)original;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(src, map);
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			copy.name = src.name + "(Clone)";
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			Engine.AddToScene(copy);
-			return (Object)map[original];
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
 		{
 			var go = new GameObject(src.name, false);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.activeSelfFlag = src.activeSelfFlag;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
@@ -87,24 +72,14 @@ namespace UnityEngine
 			t.lpos = st.lpos; t.lrot = st.lrot; t.lscale = st.lscale;
 			foreach (var c in src.components)
 			{
-				if (c is Transform || c.m_Destroyed) continue;
+				if (c is Transform) continue;
 				var nc = (Component)Activator.CreateInstance(c.GetType(), true);
 				go.Attach(nc);
 				if (c is Behaviour b) ((Behaviour)nc).enabledFlag = b.enabledFlag;
 				map[c] = nc;
 			}
-			foreach (var child in st.children)
-				if (!child.m_Destroyed) CopyTree(child.gameObject, map).transform.AttachTo(t);
+			foreach (var child in st.children) CopyTree(child.gameObject, map).transform.AttachTo(t);
 			return go;
-		}
-
-		static Object CopyAsset(Object original)
-		{
-			var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
-			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { [original] = copy };
-			foreach (var f in AllFields(original.GetType())) f.SetValue(copy, CopyValue(f.GetValue(original), map, true));
-			copy.name = original.name + "(Clone)";
-			return copy;
 		}
 
 		// Instance fields of a type and its bases, below the engine's own base classes.
@@ -115,10 +90,10 @@ namespace UnityEngine
 					yield return f;
 		}
 
-		// Fields Unity serializes on a script: public or [SerializeField], not readonly, not [NonSerialized].
+		// Fields Unity serializes on a script: public, not readonly, not [NonSerialized].
 		internal static IEnumerable<FieldInfo> SerializedFields(Type t)
 		{
-			return AllFields(t).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false));
+			return AllFields(t).Where(f => f.IsPublic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false));
 		}
 
 		// The engine's own components (stand-ins) copy all their state; scripts copy their serialized fields.
@@ -142,11 +117,11 @@ namespace UnityEngine
 			return Marked(t) && !t.IsAbstract && !typeof(IEnumerable).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t);
 		}
 
-		static bool Marked(Type t) { return t.IsDefined(typeof(SerializableAttribute), false); }
+		internal static bool Marked(Type t) { return t.IsDefined(typeof(SerializableAttribute), false); }
 
 		internal static object CopyValue(object v, Dictionary<object, object> map, bool deep)
 		{
-			if (v == null || v is string || v.GetType().IsValueType || v is Type || v is Delegate) return v;
+			if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
 			if (map.TryGetValue(v, out var seen)) return seen;
 			Type t = v.GetType();
@@ -163,13 +138,6 @@ namespace UnityEngine
 				map[v] = nl;
 				foreach (var e in list) nl.Add(CopyValue(e, map, deep));
 				return nl;
-			}
-			if (v is IDictionary dict && t.IsGenericType)
-			{
-				var nd = (IDictionary)Activator.CreateInstance(t);
-				map[v] = nd;
-				foreach (DictionaryEntry e in dict) nd[e.Key] = CopyValue(e.Value, map, deep);
-				return nd;
 			}
 			// own classes ([Serializable] ones of scripts; any of the stand-ins) are copied, library objects shared
 			bool own = t.Assembly == typeof(Object).Assembly || t.Assembly.GetName().Name == "Program";

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	internal static class Prefab
 	{
-		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public;
 
 		public static GameObject Parse(string json)
 		{
@@ -30,13 +30,12 @@ namespace UnityEngine
 			var go = new GameObject(Str(e, "name") ?? "GameObject", false);
 			if (parent != null) go.transform.AttachTo(parent);
 			if (Str(e, "tag") != null) go.tag = Str(e, "tag");
-			if (e.TryGetProperty("layer", out var layer)) go.layer = layer.GetInt32();
 			if (e.TryGetProperty("active", out var active)) go.activeSelfFlag = active.GetBoolean();
 			var t = go.transform;
 			if (e.TryGetProperty("position", out var p)) t.lpos = (Vector3)Convert(p, typeof(Vector3), links);
 			if (e.TryGetProperty("rotation", out var r)) t.lrot = Quaternion.Euler((Vector3)Convert(r, typeof(Vector3), links));
 			if (e.TryGetProperty("scale", out var s)) t.lscale = (Vector3)Convert(s, typeof(Vector3), links);
-			var required = new List<Component>();
+			var listed = new List<Component>();
 			if (e.TryGetProperty("components", out var comps))
 				foreach (var ce in comps.EnumerateArray())
 				{
@@ -47,15 +46,9 @@ namespace UnityEngine
 						Debug.LogWarning("The referenced script (" + typeName + ") on " + go.name + " is missing!");
 						continue;
 					}
-					// a component added earlier because another one requires it stands for this entry
-					var c = type == typeof(Transform) ? t : required.FirstOrDefault(x => x.GetType() == type);
-					if (c != null) required.Remove(c);
-					else
-					{
-						int before = go.components.Count;
-						c = go.AddComponent(type);
-						required.AddRange(go.components.Skip(before).Where(x => x != c));
-					}
+					// one already there (the Transform, or one that another component requires) stands for this entry
+					var c = go.components.FirstOrDefault(x => x.GetType() == type && !listed.Contains(x)) ?? go.AddComponent(type);
+					listed.Add(c);
 					foreach (var prop in ce.EnumerateObject())
 						if (prop.Name != "type") SetMember(c, prop.Name, prop.Value, links);
 				}
@@ -69,32 +62,18 @@ namespace UnityEngine
 			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
 		}
 
-		// A field (scripts: public or [SerializeField]; engine stand-ins and assets: any), a settable property,
-		// or the backing field of a get-only property.
-		static MemberInfo Member(Type type, string name, bool any)
+		// A public field or a property with a public setter.
+		static MemberInfo Member(Type type, string name)
 		{
-			bool engine = any || type.Assembly == typeof(Object).Assembly;
-			for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-			{
-				var f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
-				if (f != null && !f.IsInitOnly && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), true))) return f;
-			}
+			var f = type.GetField(name, Members);
+			if (f != null && !f.IsInitOnly) return f;
 			var pi = type.GetProperty(name, Members);
-			if (pi != null && pi.GetIndexParameters().Length == 0)
-			{
-				if (pi.GetSetMethod(true) != null && (engine || pi.GetSetMethod() != null)) return pi;
-				for (var t = type; t != null; t = t.BaseType)
-				{
-					var bf = t.GetField("<" + name + ">k__BackingField", Members | BindingFlags.DeclaredOnly);
-					if (bf != null) return bf;
-				}
-			}
-			return null;
+			return pi?.GetSetMethod() != null ? pi : null;
 		}
 
 		static void SetMember(object target, string name, JsonElement v, List<Action<GameObject>> links)
 		{
-			var m = Member(target.GetType(), name, !(target is Component));
+			var m = Member(target.GetType(), name);
 			if (m == null)
 			{
 				Debug.LogWarning("prefab: " + target.GetType().Name + " has no field " + name);
@@ -125,24 +104,16 @@ namespace UnityEngine
 
 		static object Convert(JsonElement v, Type type, List<Action<GameObject>> links)
 		{
-			if (v.ValueKind == JsonValueKind.Null) return type.IsValueType ? Activator.CreateInstance(type) : null;
 			if (type == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-			if (type == typeof(bool)) return v.ValueKind == JsonValueKind.String ? v.GetString() == "true" || v.GetString() == "1" : v.ValueKind == JsonValueKind.True || (v.ValueKind == JsonValueKind.Number && v.GetDouble() != 0);
+			if (type == typeof(bool)) return v.GetBoolean();
 			if (type.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString(), true) : Enum.ToObject(type, v.GetInt64());
-			if (type.IsPrimitive || type == typeof(decimal))
-			{
-				double d = v.ValueKind == JsonValueKind.String ? double.Parse(v.GetString(), CultureInfo.InvariantCulture) : v.GetDouble();
-				return System.Convert.ChangeType(d, type, CultureInfo.InvariantCulture);
-			}
-			if (v.ValueKind == JsonValueKind.Array && type.Namespace == "UnityEngine" && type.IsValueType)
+			if (type.IsPrimitive) return System.Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
+			if (v.ValueKind == JsonValueKind.Array && type.IsValueType)
 			{
 				var n = v.EnumerateArray().Select(x => x.GetSingle()).ToArray();
 				if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
 				if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0f);
-				if (type == typeof(Vector4)) return new Vector4(n[0], n[1], n[2], n[3]);
 				if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
-				if (type == typeof(Color32)) return new Color32((byte)n[0], (byte)n[1], (byte)n[2], n.Length > 3 ? (byte)n[3] : (byte)255);
-				if (type == typeof(Quaternion)) return n.Length == 4 ? new Quaternion(n[0], n[1], n[2], n[3]) : Quaternion.Euler(n[0], n[1], n[2]);
 				if (type == typeof(Rect)) return new Rect(n[0], n[1], n[2], n[3]);
 			}
 			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
@@ -170,7 +141,6 @@ namespace UnityEngine
 			// an object whose keys set members; an asset may also be just its name
 			object obj = Activator.CreateInstance(type, true);
 			if (v.ValueKind == JsonValueKind.String && obj is Object named) { named.name = v.GetString(); return obj; }
-			if (v.ValueKind != JsonValueKind.Object) throw new FormatException("prefab: can't read " + v.GetRawText() + " as " + type.Name);
 			foreach (var prop in v.EnumerateObject()) SetMember(obj, prop.Name, prop.Value, links);
 			return obj;
 		}

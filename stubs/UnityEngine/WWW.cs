@@ -10,15 +10,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		AssetBundle bundle;
 
-		public string url { get; private set; }
+		readonly string url;
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public string text
 		{
@@ -41,7 +40,6 @@ namespace UnityEngine
 			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is HttpRequestException || e is TaskCanceledException || e is UriFormatException)
 			{
 				error = e is HttpRequestException || e is TaskCanceledException ? "Couldn't connect to host" : e.Message;
-				bytes = new byte[0];
 			}
 		}
 
@@ -74,19 +72,16 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (bundle != null || error != null) return bundle;
-				try { bundle = new AssetBundle { mainAsset = Prefab.Parse(text) }; }
-				catch (Exception e) when (e is System.Text.Json.JsonException || e is FormatException || e is InvalidOperationException)
-				{
-					Debug.LogError("The asset bundle '" + url + "' can't be loaded: " + e.Message);
-				}
+				if (bundle is null && error == null)
+					try { bundle = new AssetBundle { mainAsset = Prefab.Parse(text) }; }
+					catch (Exception e) when (e is System.Text.Json.JsonException || e is FormatException || e is InvalidOperationException)
+					{
+						Debug.LogError("The asset bundle '" + url + "' can't be loaded: " + e.Message);
+					}
 				return bundle;
 			}
 		}
 
-		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
 	}
 
@@ -95,26 +90,15 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	public sealed class AssetBundle : Object
 	{
 		public Object mainAsset { get; internal set; }
 
-		public Object Load(string name) { return Load(name, typeof(Object)); }
-		public Object Load(string name, Type type)
-		{
-			var root = mainAsset as GameObject;
-			if (root == null || root.m_Destroyed) return null;
-			foreach (var t in Engine.Subtree(root))
-				if (t.name == name && type.IsInstanceOfType(t.gameObject)) return t.gameObject;
-			return null;
-		}
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects && mainAsset != null) Object.DestroyImmediate(mainAsset);
+			if (unloadAllLoadedObjects) Object.DestroyImmediate(mainAsset);
 			m_Destroyed = true;
 		}
 	}

@@ -12,11 +12,7 @@ public static class ARCameraFeed
 	public static int Height { get; private set; }
 	public static byte[] Pixels { get; private set; }
 
-	static bool CameraOn()
-	{
-		var cams = Vuforia.SceneComponents.All<QCARAbstractBehaviour>();
-		return cams.Count() == 0 || cams.Any(c => c.enabled && c.gameObject.activeInHierarchy);
-	}
+	static bool CameraOn() { return Vuforia.SceneComponents.All<QCARAbstractBehaviour>().Any(Active); }
 
 	static bool Active(Behaviour b) { return b.enabled && b.gameObject.activeInHierarchy; }
 
@@ -49,7 +45,7 @@ public static class ARCameraFeed
 	{
 		if (!CameraOn()) return;
 		foreach (var t in Vuforia.SceneComponents.All<TrackableBehaviour>())
-			if (Active(t) && (t.CurrentStatus == TrackableBehaviour.Status.TRACKED || t.CurrentStatus == TrackableBehaviour.Status.DETECTED || t.CurrentStatus == TrackableBehaviour.Status.EXTENDED_TRACKED))
+			if (Active(t) && t.CurrentStatus == TrackableBehaviour.Status.TRACKED)
 				t.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
 	}
 

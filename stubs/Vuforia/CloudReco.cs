@@ -11,7 +11,7 @@ namespace Vuforia
 	{
 		public static IEnumerable<T> All<T>() where T : Component
 		{
-			return Engine.AllObjects().SelectMany(g => g.GetComponents<T>()).Where(c => c != null).ToList();
+			return Engine.AllObjects().SelectMany(g => g.GetComponents<T>()).ToList();
 		}
 	}
 }
@@ -59,21 +59,16 @@ public abstract class CloudRecoAbstractBehaviour : MonoBehaviour
 
 	internal void Raise(System.Action<ICloudRecoEventHandler> call)
 	{
-		foreach (var h in mHandlers.ToArray())
-		{
-			if (h is Object o && o == null) { mHandlers.Remove(h); continue; }
-			call(h);
-		}
+		foreach (var h in mHandlers.ToArray()) call(h);
 	}
 }
 
 public class TargetFinder
 {
-	public enum InitState { INIT_DEFAULT, INIT_RUNNING, INIT_SUCCESS, INIT_ERROR_NO_NETWORK_CONNECTION, INIT_ERROR_SERVICE_NOT_AVAILABLE }
+	public enum InitState { INIT_ERROR_NO_NETWORK_CONNECTION, INIT_ERROR_SERVICE_NOT_AVAILABLE }
 
 	public enum UpdateState
 	{
-		UPDATE_NO_MATCH, UPDATE_NO_REQUEST, UPDATE_RESULTS_AVAILABLE,
 		UPDATE_ERROR_AUTHORIZATION_FAILED, UPDATE_ERROR_PROJECT_SUSPENDED, UPDATE_ERROR_NO_NETWORK_CONNECTION,
 		UPDATE_ERROR_SERVICE_NOT_AVAILABLE, UPDATE_ERROR_BAD_FRAME_QUALITY, UPDATE_ERROR_UPDATE_SDK,
 		UPDATE_ERROR_TIMESTAMP_OUT_OF_RANGE, UPDATE_ERROR_REQUEST_TIMEOUT
@@ -122,14 +117,10 @@ public class TargetFinder
 		foreach (var cr in Vuforia.SceneComponents.All<CloudRecoAbstractBehaviour>()) cr.Raise(h => h.OnStateChanged(on));
 	}
 
-	// The enabled targets are dropped: one being tracked is lost.
+	// The enabled targets are dropped: one being tracked is lost (callers keep the objects).
 	public void ClearTrackables(bool destroyGameObjects)
 	{
-		foreach (var t in EnabledTargets())
-		{
-			t.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
-			if (destroyGameObjects) Object.Destroy(t.gameObject);
-		}
+		foreach (var t in EnabledTargets()) t.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
 		mEnabled.Clear();
 	}
 

@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class CameraDevice
 {
-	public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
+	public enum CameraDirection { CAMERA_BACK, CAMERA_FRONT }
 
-	public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO, FOCUS_MODE_CONTINUOUSAUTO, FOCUS_MODE_INFINITY, FOCUS_MODE_MACRO }
+	public enum FocusMode { FOCUS_MODE_TRIGGERAUTO, FOCUS_MODE_CONTINUOUSAUTO }
 
 	static readonly CameraDevice sInstance = new CameraDevice();
 	public static CameraDevice Instance { get { return sInstance; } }

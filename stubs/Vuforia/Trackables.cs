@@ -12,8 +12,8 @@ public abstract class TrackableBehaviour : MonoBehaviour
 {
 	public enum Status { UNKNOWN, NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED }
 
-	// The target's name; a frame marker without one goes by its object's name.
-	public string mTrackableName = "";
+	// The found target's name (TargetFinder.EnableTracking); a frame marker goes by its object's name.
+	internal string mTrackableName = "";
 	Status mStatus = Status.UNKNOWN;
 	readonly List<ITrackableEventHandler> mHandlers = new List<ITrackableEventHandler>();
 
@@ -21,7 +21,7 @@ public abstract class TrackableBehaviour : MonoBehaviour
 
 	public string TrackableName
 	{
-		get { return string.IsNullOrEmpty(mTrackableName) && this is MarkerAbstractBehaviour ? name : mTrackableName; }
+		get { return this is MarkerAbstractBehaviour ? name : mTrackableName; }
 	}
 
 	public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
@@ -30,16 +30,12 @@ public abstract class TrackableBehaviour : MonoBehaviour
 	}
 
 	// What the camera reports for this target; handlers hear of every change.
-	public void SetStatus(Status status)
+	internal void SetStatus(Status status)
 	{
 		if (status == mStatus) return;
 		Status previous = mStatus;
 		mStatus = status;
-		foreach (var h in mHandlers.ToArray())
-		{
-			if (h is Object o && o == null) { mHandlers.Remove(h); continue; }
-			h.OnTrackableStateChanged(previous, status);
-		}
+		foreach (var h in mHandlers.ToArray()) h.OnTrackableStateChanged(previous, status);
 	}
 }
 
@@ -60,12 +56,7 @@ public abstract class ImageTargetAbstractBehaviour : TrackableBehaviour
 		public bool StopExtendedTracking() { return true; }
 	}
 
-	Target mTarget;
-
-	public ImageTarget ImageTarget
-	{
-		get { return mTarget ?? (mTarget = new Target()); }
-	}
+	public ImageTarget ImageTarget { get; } = new Target();
 }
 
 public abstract class MarkerAbstractBehaviour : TrackableBehaviour { }

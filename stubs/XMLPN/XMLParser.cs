@@ -13,7 +13,6 @@ namespace XMLPN
 			var doc = new XmlDocument();
 			doc.LoadXml(content);
 			var root = new XMLNode();
-			root["_text"] = "";
 			root.AddChild(doc.DocumentElement.Name, Read(doc.DocumentElement));
 			return root;
 		}

@@ -1,6 +1,6 @@
 // Stand-in for iTween, the tweening library: MoveTo, ScaleTo, RotateTo and ValueTo add a tween component to the
 // object that moves it over the frames (Time.deltaTime) with the named easing, sends "onupdate" with each value of
-// a ValueTo, and "oncomplete" (with "oncompleteparams") to "oncompletetarget" or the object at the end.
+// a ValueTo, and "oncomplete" to "oncompletetarget" or the object at the end.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,9 +50,7 @@ public class iTween : MonoBehaviour
 		t.duration = Number(a, "time", 1f);
 		t.delay = Number(a, "delay", 0f);
 		t.local = a.ContainsKey("islocal") && Convert.ToBoolean(a["islocal"]);
-		EaseType ease = EaseType.easeOutExpo;
-		if (a.ContainsKey("easetype")) { object e = a["easetype"]; EaseType named; if (e is EaseType et) ease = et; else if (Enum.TryParse(e.ToString(), true, out named)) ease = named; }
-		t.ease = ease;
+		t.ease = a.ContainsKey("easetype") ? (EaseType)Enum.Parse(typeof(EaseType), a["easetype"].ToString(), true) : EaseType.easeOutExpo;
 	}
 
 	static float Number(Dictionary<string, object> a, string key, float otherwise)
@@ -79,8 +77,7 @@ public class iTween : MonoBehaviour
 		if (!args.ContainsKey("oncomplete")) return;
 		GameObject target = args.ContainsKey("oncompletetarget") ? args["oncompletetarget"] as GameObject : gameObject;
 		if (target == null) return;
-		if (args.ContainsKey("oncompleteparams")) target.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-		else target.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
+		target.SendMessage((string)args["oncomplete"], SendMessageOptions.DontRequireReceiver);
 	}
 
 	// Start and end values, taken when the tween starts (after its delay).
@@ -122,10 +119,8 @@ public class iTween : MonoBehaviour
 	{
 		if (kind == "value")
 		{
-			object target = args.ContainsKey("onupdatetarget") ? args["onupdatetarget"] : gameObject;
-			GameObject go = target as GameObject;
-			if (args.ContainsKey("onupdate") && go != null)
-				go.SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * e, SendMessageOptions.DontRequireReceiver);
+			if (args.ContainsKey("onupdate"))
+				gameObject.SendMessage((string)args["onupdate"], fromValue + (toValue - fromValue) * e, SendMessageOptions.DontRequireReceiver);
 			return;
 		}
 		Vector3 v = new Vector3(from.x + (to.x - from.x) * e, from.y + (to.y - from.y) * e, from.z + (to.z - from.z) * e);

@@ -24,6 +24,11 @@ app.MapPost("/{**path}", async (HttpRequest req) =>
 {
 	var form = req.HasFormContentType ? await req.ReadFormAsync() : FormCollection.Empty;
 	string F(string key) => form[key].ToString();
+	if (F("action") == "custompost")
+	{
+		File.AppendAllText(Path.Combine(dir, "posts.txt"), F("content") + "\n");
+		return Results.Text("ok");
+	}
 	var data = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "data.json")))!;
 	JsonNode? reply = F("action") switch
 	{
@@ -33,11 +38,6 @@ app.MapPost("/{**path}", async (HttpRequest req) =>
 		"getmessage" => Message(data["messages"] as JsonArray, F("index"), F("deviceid")),
 		_ => null
 	};
-	if (F("action") == "custompost")
-	{
-		File.AppendAllText(Path.Combine(dir, "posts.txt"), F("content") + "\n");
-		return Results.Text("ok");
-	}
 	// "{base}" anywhere in the data becomes this server's own address, e.g. http://127.0.0.1:PORT/
 	return Results.Text(reply == null ? "0" : reply.ToJsonString(jsonOptions).Replace("{base}", $"{req.Scheme}://{req.Host}/"));
 });
