@@ -66,25 +66,17 @@ public class mJsonPhrase
 	/// </summary>
 	public List<ararm> PhraseJsonObjToararms(object jsonobj)
 	{
-		List<ararm> arms = new List<ararm>();
-		List<object> list = jsonobj as List<object>;
-		if (list == null) return arms;
-		foreach (object o in list)
+		return Each(jsonobj, d => new ararm
 		{
-			Dictionary<string, object> d = o as Dictionary<string, object>;
-			arms.Add(new ararm
-			{
-				cindex = int.Parse(Get(d, "index"), CultureInfo.InvariantCulture),
-				cname = Get(d, "name"),
-				cversion = Get(d, "version"),
-				cnoticeid = Get(d, "noticeid"),
-				cpath = Get(d, "path"),
-				cmovpath = Get(d, "movpath"),
-				ciflocation = Get(d, "iflocation"),
-				clocation = Get(d, "location")
-			});
-		}
-		return arms;
+			cindex = int.Parse(Get(d, "index"), CultureInfo.InvariantCulture),
+			cname = Get(d, "name"),
+			cversion = Get(d, "version"),
+			cnoticeid = Get(d, "noticeid"),
+			cpath = Get(d, "path"),
+			cmovpath = Get(d, "movpath"),
+			ciflocation = Get(d, "iflocation"),
+			clocation = Get(d, "location")
+		});
 	}
 
 	/// <summary>
@@ -92,25 +84,27 @@ public class mJsonPhrase
 	/// </summary>
 	public List<arindex> PhraseJsonObjToarindexes(object jsonobj)
 	{
-		List<arindex> indexes = new List<arindex>();
-		List<object> list = jsonobj as List<object>;
-		if (list == null) return indexes;
-		foreach (object o in list)
+		return Each(jsonobj, d => new arindex
 		{
-			Dictionary<string, object> d = o as Dictionary<string, object>;
-			indexes.Add(new arindex
-			{
-				cdex = int.Parse(Get(d, "dex"), CultureInfo.InvariantCulture),
-				cindexname = Get(d, "name"),
-				chash = Get(d, "hash"),
-				cloadkind = Get(d, "loadkind"),
-				carmindex = Get(d, "mcontent"),
-				cignor = Get(d, "ignor"),
-				csearch = Get(d, "search"),
-				cicopath = Get(d, "icopath")
-			});
-		}
-		return indexes;
+			cdex = int.Parse(Get(d, "dex"), CultureInfo.InvariantCulture),
+			cindexname = Get(d, "name"),
+			chash = Get(d, "hash"),
+			cloadkind = Get(d, "loadkind"),
+			carmindex = Get(d, "mcontent"),
+			cignor = Get(d, "ignor"),
+			csearch = Get(d, "search"),
+			cicopath = Get(d, "icopath")
+		});
+	}
+
+	// Each object of a JSON list, read by make; no list gives an empty one.
+	static List<T> Each<T>(object jsonobj, System.Func<Dictionary<string, object>, T> make)
+	{
+		List<T> items = new List<T>();
+		List<object> list = jsonobj as List<object>;
+		if (list == null) return items;
+		foreach (object o in list) items.Add(make(o as Dictionary<string, object>));
+		return items;
 	}
 
 	// A value as text: strings as they are, anything else as JSON; empty when missing.
