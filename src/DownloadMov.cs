@@ -113,6 +113,7 @@ public class DownloadMov : MonoBehaviour {
             yield break;
         }
         System.IO.File.WriteAllBytes(filepath, myMovie);
+        PlayerPrefs.SetString(name, publicvirable.tempAssetVersion);
         yield return null;
         datachange = false;
         if (PlayAfterLoad)

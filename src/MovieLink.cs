@@ -47,10 +47,10 @@ public class MovieLink : MonoBehaviour {
 	{
 		Debug.LogWarning ("LOAD Screen MOV");
 		Debug.LogWarning(Application.persistentDataPath+"/"+MovieName);
-		if(PlayerPrefs.GetString(MovieName) == publicvirable.tempAssetVersion && System.IO.File.Exists(Application.persistentDataPath+"/"+MovieName))
+		if(PlayerPrefs.GetString(MovieName) == publicvirable.tempAssetVersion && System.IO.File.Exists(publicvirable.temAssetPath+MovieName))
 		{
 			IsReadyToplay = true;
-			url = Application.persistentDataPath+"/"+MovieName;
+			url = publicvirable.temAssetPath+MovieName;
 			if(PlayAfterLoad)
 			{
 				StartCoroutine (PlayAndorientBack());
@@ -72,7 +72,7 @@ public class MovieLink : MonoBehaviour {
 	/// </summary>
 	IEnumerator PlayAndorientBack()
 	{
-		if (IsReadyToplay && System.IO.File.Exists(Application.persistentDataPath+"/"+MovieName)) 
+		if (IsReadyToplay && System.IO.File.Exists(publicvirable.temAssetPath+MovieName)) 
 		{
 			Screen.orientation = ScreenOrientation.LandscapeLeft;
 			yield return new WaitForSeconds(0.1f);

@@ -2,8 +2,8 @@ using UnityEngine;
 using ZXing;
 
 /// <summary>
-/// Reads QR codes from the AR camera's picture while scanning is allowed, and loads the index the
-/// code names.
+/// Reads QR codes from the AR camera's picture in AR and QR-AR modes while scanning is allowed,
+/// and loads the index the code names.
 /// </summary>
 public class VuforiaScanner : MonoBehaviour {
 	
@@ -20,7 +20,7 @@ public class VuforiaScanner : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (!publicvirable.IsReadyScanQR || publicvirable.CameraMod != publicvirable.CamMod.ARCamera)
+		if (!publicvirable.IsReadyScanQR || (publicvirable.CameraMod != publicvirable.CamMod.ARCamera && publicvirable.CameraMod != publicvirable.CamMod.QRARCamera))
 		{
 			lastPixels = null;
 			return;

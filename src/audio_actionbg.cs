@@ -65,6 +65,7 @@ public class audio_actionbg : MonoBehaviour {
 
 		audio.volume = publicvirable.MusicVol;
 		audio.clip=NowPlayAudio;
+		audio.loop=audioinfo.IsAudioLoop;
 		audio.Play();
 		// The callback waits for the clip's length, not for playback to end, so pausing or
 		// stopping the source does not delay or cancel ActionStart.

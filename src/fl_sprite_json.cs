@@ -136,7 +136,7 @@ public class fl_sprite_json : MonoBehaviour {
 		}
 		else
 		{
-			index = (int)Mathf.Clamp(startframe,contmin,contmax);
+			index = (int)Mathf.Clamp(startframe,contmin,contmax-1);
 		}
 		
 	}

@@ -135,7 +135,7 @@ public class fl_sprite_json_envent : MonoBehaviour {
 		}
 		else
 		{
-			index = (int)Mathf.Clamp(startframe,contmin,contmax);
+			index = (int)Mathf.Clamp(startframe,contmin,contmax-1);
 		}
 		
 	}

@@ -383,13 +383,13 @@ public class tap_action : MonoBehaviour
             }
             if (notes.HaveToggle)
             {
-                // IsToggleOn is never updated here, so each tap applies the same visibility.
                 if (notes.IsToggleOn)
                 {
                     foreach (Transform obj in notes.ToggleObjs)
                     {
                         obj.gameObject.SetActive(false);
                     }
+                    notes.IsToggleOn = false;
                 }
                 else
                 {
@@ -397,6 +397,7 @@ public class tap_action : MonoBehaviour
                     {
                         obj.gameObject.SetActive(true);
                     }
+                    notes.IsToggleOn = true;
                 }
             }
 

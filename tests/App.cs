@@ -46,8 +46,8 @@ public sealed class App : IDisposable
 	}
 
 	/// <summary>Writes the server's data file and files (paths under files/), then starts the app:
-	/// servers are versionContorl's list (default: the stand-in server).</summary>
-	public App(string data = null, Dictionary<string, string> files = null, string[] servers = null)
+	/// servers are versionContorl's list (default: the stand-in server); dataDir a phone's data folder to reuse.</summary>
+	public App(string data = null, Dictionary<string, string> files = null, string[] servers = null, string dataDir = null)
 	{
 		File.WriteAllText(Path.Combine(ContentDir, "data.json"), data ?? Content.Data());
 		foreach (var f in files ?? Content.Files())
@@ -56,7 +56,7 @@ public sealed class App : IDisposable
 			Directory.CreateDirectory(Path.GetDirectoryName(p));
 			File.WriteAllText(p, f.Value);
 		}
-		DataDir = Path.Combine(Path.GetTempPath(), "ar-tests-" + Environment.ProcessId, Guid.NewGuid().ToString("N"));
+		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "ar-tests-" + Environment.ProcessId, Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataDir);
 		Engine.Reset();
 		UnityEngine.Random.InitState(++runs); // each run its own device id (LoadingManager draws part of it)

@@ -88,15 +88,22 @@ public class LoadingTests
 		Assert.Equal(publicvirable.CamMod.L_Camera, publicvirable.CameraMod);
 	}
 
+	static string QrPicture(string text)
+	{
+		var qr = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 200, Height = 200 } }.Write(text);
+		string png = Path.Combine(App.ContentDir, "..", text + ".png");
+		using (var f = File.Create(png))
+			new StbImageWriteSharp.ImageWriter().WritePng(qr.Pixels, qr.Width, qr.Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
+		return png;
+	}
+
+	// A QR picture loads the index its hash names; in QR-AR mode (loadkind 4) losing the frame marker lets the next one load.
 	[Fact]
 	public void Qr_LoadsTheIndexItsHashNames()
 	{
-		var qr = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 200, Height = 200 } }.Write("qr-house");
-		string png = Path.Combine(App.ContentDir, "..", "qr-house.png");
-		using (var f = File.Create(png))
-			new StbImageWriteSharp.ImageWriter().WritePng(qr.Pixels, qr.Width, qr.Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
-		using var app = new App();
-		app.Do("wait 1", "qr " + png, "wait 1");
+		using var app = new App(Content.Data(carLoadkind: "4"));
+		app.Do("wait 1", "qr " + QrPicture("qr-car"), "wait 1", "marker FrameMarker0", "qr", "lose", "qr " + QrPicture("qr-house"), "wait 1");
+		Assert.Contains("QR: qr-car", app.Log);
 		Assert.Contains("QR: qr-house", app.Log);
 		Assert.NotNull(App.Find(Root + "house(Clone)"));
 	}

@@ -12,7 +12,8 @@ public class MarkerTests
 	public void EachMarkerDoesItsAction()
 	{
 		string server = App.ServerUrl;
-		using var app = Load(@"{ 'name': 'car', 'children': [ " + string.Join(",\n", new[] {
+		using var app = Load(@"{ 'name': 'car', 'components': [ {'type': 'OnARStart'},
+  {'type': 'ARMarkers', 'HaveAudio': true, 'IsAudioLoop': true, 'AudioC': {'name': 'music', 'length': 2}} ], 'children': [ " + string.Join(",\n", new[] {
 			Echo("ar"), Echo("chimed"), "{'name': 'hidden', 'active': false}", "{'name': 'doomed'}", 
 			C("aract", "'ARACTION_Marker', 'maract': 'mRenderDisabled', 'recieveActionObj': ['ar']"),
 			C("msg", "'GetMessageMarker', 'index': '1'}, {'type': 'StartDelayEnvent', 'DelayTime': 0.5, 'ActionObject': ['msg']"),
@@ -51,6 +52,7 @@ public class MarkerTests
 		P("doar");
 		Assert.NotNull(App.Find("UI/Helpmap"));
 		Assert.Contains("[audio] AudioActionBG play chime", P("sound", 0.6f));
+		Assert.False(App.Find("Actions/AudioActionBG").audio.isPlaying);                            // once, after looping music
 		Assert.Contains("[fsm] chimed", app.Log);
 		P("destroy", 0.6f);
 		Assert.Null(Car("doomed"));

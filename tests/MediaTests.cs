@@ -84,17 +84,23 @@ public class MediaTests
 		Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(App.PA.ardb.dbManager.DatabasePath), "*.mp4", SearchOption.AllDirectories));
 	}
 
-	// A movie cached in persistentDataPath (under no stored version, while no arm set one) plays full screen,
-	// the screen turned to landscape and back.
+	// A movie arm's movie is downloaded once and plays full screen, the screen turned to landscape and back;
+	// the next run on the same phone plays it from the cache.
 	[Fact]
-	public void FullScreenMovieFromCache()
+	public void FullScreenMovieDownloadsOnceThenPlaysFromCache()
 	{
-		using var app = new App(null, Content.Files(("car/acar.unity3d", @"{ ""name"": ""car"", ""components"": [
-			{""type"": ""MovieLink"", ""MovieName"": ""clip.mp4"", ""LoadAtStart"": true, ""PlayAfterLoad"": true, ""style"": ""Minimal""} ] }")));
-		File.WriteAllText(Path.Combine(app.DataDir, "clip.mp4"), "2");
-		app.Do("wait 1", "see cartarget cartarget", "wait 0.5");
-		Assert.Contains("[movie] " + app.DataDir + "/clip.mp4", app.Log);
-		Assert.Equal(ScreenOrientation.Portrait, UnityEngine.Screen.orientation);
+		var files = Content.Files(("car/acar.unity3d", @"{ ""name"": ""car"", ""components"": [ {""type"": ""MovieLink"", ""MovieName"": ""clip.mp4"",
+			""LoadAtStart"": true, ""PlayAfterLoad"": true, ""style"": ""Minimal"", ""loadingObj"": """"} ] }"), ("car/clip.mp4", "2"));
+		string dir = null;
+		for (int run = 0; run < 2; run++)
+		{
+			using var app = new App(MovData, files, dataDir: dir);
+			app.Do("wait 1", "see cartarget cartarget", "wait 1");
+			dir = app.DataDir;
+			Assert.Equal(1 - run, Count(app.Log, "files/car/clip.mp4"));
+			Assert.Equal(1, Count(app.Log, "[movie] " + dir + "/car/clip.mp4"));
+			Assert.Equal(ScreenOrientation.Portrait, UnityEngine.Screen.orientation);
+		}
 	}
 
 	// A card of half size hx by hz (world units; the camera sees about 0.65 by 1.15) under a paint component.
@@ -176,10 +182,10 @@ public class MediaTests
 	[Fact]
 	public void SpriteSheetPlaysItsClip()
 	{
-		using var app = Load("", Sprite("s", "fl_sprite_json", @"""clips"": [[1, 2], [1, 3]], ""startclip"": 1, ""enableTransform"": true, ""enableScalse"": true"));
-		app.Do("wait 1.5");
+		using var app = Load("", Sprite("s", "fl_sprite_json", @"""clips"": [[1, 2], [1, 3]], ""startclip"": 1, ""startframe"": 9, ""enableTransform"": true, ""enableScalse"": true"));
+		app.Do("wait 2.5");
 		var quad = Obj("s/quad").transform;
-		Assert.Equal(new Vector2(0.5f, 0), C<Renderer>("s/quad").sharedMaterial.GetTextureOffset("_MainTex")); // frame 2 (clip 1..3 started at 1)
+		Assert.Equal(new Vector2(0.5f, 0), C<Renderer>("s/quad").sharedMaterial.GetTextureOffset("_MainTex")); // frame 2 (clip 1..3 started at its last, 3)
 		Assert.Equal(new Vector2(0.25f, -1), C<Renderer>("s/quad").sharedMaterial.GetTextureScale("_MainTex"));
 		Assert.Equal(new Vector3(0.1f, 0, -0.04f), quad.localPosition); // trimmed by (5, 2)
 		Assert.Equal(new Vector3(0.02f, 1, 0.02f), quad.localScale);

@@ -42,6 +42,7 @@ public class TapTests
 		Assert.Equal((new Color(0, 1, 0), "t1"), (paint.material.color, paint.material.mainTexture.name));
 		app.Do("tap 360 640");
 		Assert.Equal((new Color(1, 0, 0), "t0"), (paint.material.color, paint.material.mainTexture.name));
+		Assert.NotNull(Car("lamp"));                                       // the toggle flips back
 	}
 
 	[Fact]
