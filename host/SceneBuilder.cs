@@ -195,6 +195,9 @@ public static class SceneBuilder
 		// ---- the app's action objects ----
 		var mPA = Add<mPublicActions>("Actions");
 		mPA.ta = Add<tap_action>("Actions/TapAction");
+		// the "last" scale and action object until one is tapped: its poses are its own
+		var tapMarks = Add<ARMarkers>("Actions/TapAction");
+		tapMarks.ST1 = tapMarks.AT1 = T("Actions/TapAction");
 		mPA.audioA = Add<audio_action>("Actions/AudioAction");
 		Add<AudioSource>("Actions/AudioAction");
 		mPA.audioAB = Add<audio_actionbg>("Actions/AudioActionBG");

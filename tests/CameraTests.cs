@@ -42,6 +42,9 @@ public class CameraTests
 		Assert.Equal((publicvirable.CamMod.ARCamera, (Transform)null), (publicvirable.CameraMod, Cam.parent));
 		Assert.True(On<CloudRecoBehaviour>("CloudReco") && On<ImageTargetBehaviour>("CloudRecoTarget"));
 		Assert.False(On<RTSCam>("ARCamera") || body.enabled);
+		app.Do("see cartarget cartarget", "wait 0.2");
+		Assert.True(body.enabled);                                  // tracked again without a lose first
+		Near(new Vector3(0, 2, 0), Cam.position);                   // and the camera posed over it
 	}
 
 	[Fact]

@@ -28,6 +28,15 @@ public static class Content
 
 	public const string House = @"{ ""name"": ""house"", ""components"": [ {""type"": ""BoxCollider""} ] }";
 
+	/// <summary>A PNG of width by height RGBA pixels (top row first) for `qr FILE.png`; its path.</summary>
+	public static string Picture(string name, int width, int height, byte[] rgba)
+	{
+		string png = System.IO.Path.Combine(App.ContentDir, "..", name + ".png");
+		using (var f = System.IO.File.Create(png))
+			new StbImageWriteSharp.ImageWriter().WritePng(rgba, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
+		return png;
+	}
+
 	/// <summary>The bundles of both platforms for car and house, plus any extra files.</summary>
 	public static Dictionary<string, string> Files(params (string path, string text)[] extra)
 	{

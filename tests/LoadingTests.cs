@@ -91,10 +91,7 @@ public class LoadingTests
 	static string QrPicture(string text)
 	{
 		var qr = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 200, Height = 200 } }.Write(text);
-		string png = Path.Combine(App.ContentDir, "..", text + ".png");
-		using (var f = File.Create(png))
-			new StbImageWriteSharp.ImageWriter().WritePng(qr.Pixels, qr.Width, qr.Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, f);
-		return png;
+		return Content.Picture(text, qr.Width, qr.Height, qr.Pixels);
 	}
 
 	// A QR picture loads the index its hash names; in QR-AR mode (loadkind 4) losing the frame marker lets the next one load.

@@ -111,7 +111,7 @@ public class MediaTests
 			""extractedTexWidth"": 8, ""extractedTexHeight"": 8, ""ActionObj"": ""act"", ""PreShowObjs"": [""pre""], ""ReadyShowObjs"": [""ready""],
 			""ActionMessageObj"": ""end"", " + fields + "}",
 			corner(0, -hx, -hz) + corner(1, -hx, hz) + corner(2, hx, hz) + corner(3, hx, -hz) + @"{ ""name"": ""plane"", ""components"": [ {""type"": ""MeshRenderer""} ] },
-			{ ""name"": ""act"" }, { ""name"": ""pre"" }, { ""name"": ""ready"" }, { ""name"": ""wait"" }, " + End);
+			{ ""name"": ""act"", ""components"": [ {""type"": ""MeshRenderer"", ""materials"": [""paint""]} ] }, { ""name"": ""pre"" }, { ""name"": ""ready"" }, { ""name"": ""wait"" }, " + End);
 	}
 
 	// The card is ready when all four corners are inside the screen and it covers AreaPercent of it.
@@ -134,10 +134,10 @@ public class MediaTests
 	public void PaintCaptureTakesTheCardAndRepaintResets()
 	{
 		using var app = Card("ReTex", 0.6f, 1.1f, @"""ActionMaterial"": ""paint""");
-		app.Do("wait 0.2", "press " + Root + " StartPaint", "wait 0.2");
-		var tex = (Texture2D)App.Find(Root).GetComponent<ReTex>().ActionMaterial.mainTexture;
+		app.Do("qr " + Content.Picture("green", 1, 1, new byte[] { 0, 255, 0, 255 }), "wait 0.2", "press " + Root + " StartPaint", "wait 0.2");
+		var tex = (Texture2D)C<Renderer>("act").sharedMaterial.mainTexture;                 // the painted texture on the content
 		Assert.Equal(8, tex.width);
-		Assert.All(tex.GetPixels32(), c => Assert.Equal(255, c.a)); // every sample came from the screen
+		Assert.All(tex.GetPixels32(), c => Assert.Equal(new Color32(0, 255, 0, 255), c));   // sampled from the camera's picture
 		Assert.True(Obj("act").activeSelf);
 		Assert.False(Obj("plane").activeSelf || Obj("pre").activeSelf || Obj("ready").activeSelf);
 		Assert.NotNull(App.Find("UI/HUD"));
@@ -209,7 +209,8 @@ public class MediaTests
 	{
 		string flow(string name, string fields) => @"{ ""name"": """ + name + @""", ""components"": [ {""type"": ""MeshRenderer"", ""materials"": [""a"", ""b""]},
 			{""type"": ""FlowController"", " + fields + "} ] }";
-		using var app = Load("", flow("fwd", @"""speed"": 0.1") + ", " + flow("back", @"""speed"": -0.1") + ", " + flow("special", @"""speed"": 1, ""useSpecial"": true"));
+		using var app = Load("", flow("fwd", @"""speed"": 0.1") + ", " + flow("back", @"""speed"": -0.1") + ", " + flow("special", @"""speed"": 1, ""useSpecial"": true,
+			""alphaCurve"": {""keys"": [{""time"": 0, ""value"": 1}, {""time"": 0.25, ""value"": 1}, {""time"": 0.5, ""value"": 0.5}]}"));
 		Vector4 V(string n) => C<Renderer>(n).sharedMaterials[1].GetVector("_FlowMapOffset");
 		app.Do("wait 0.1");
 		var f1 = V("fwd"); var b1 = V("back");
@@ -223,28 +224,26 @@ public class MediaTests
 		Assert.Equal(System.Math.Abs(0.25f + b.x) / 0.25f, b.z, 3);
 		Assert.False(C<FlowController>("special").enabled); // one phase, then off
 		Assert.Equal(s.x, s.y);
-		Assert.Equal(1f, C<Renderer>("special").sharedMaterials[1].GetColor("_FlowColor").a);
+		Assert.InRange(C<Renderer>("special").sharedMaterials[1].GetColor("_FlowColor").a, 0.45f, 0.6f); // faded along alphaCurve
 	}
 
-	// Rows filled by hand: the join leaves out a weapon of no known type; "WeaponID > 4" finds none, then the first.
+	// The weapons a fresh phone ships: the join leaves out the one of no known type; then the first with WeaponID > 4,
+	// or none once they are gone.
 	[Fact]
 	public void WeaponsTable()
 	{
 		using var app = new App(null, Content.Files(("car/acar.unity3d", @"{ ""name"": ""car"", ""components"": [ {""type"": ""SimpleSQLManager""}, {""type"": ""GUIText""},
 			{""type"": ""SimpleTable"", ""dbManager"": """", ""outputText"": """"} ] }")));
-		var db = App.PA.ardb.dbManager;
-		db.Execute("INSERT INTO WeaponType VALUES (?, ?), (?, ?)", 1, "Blade", 2, "Bow");
-		db.Execute("INSERT INTO Weapon VALUES (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?), (?, ?, ?, ?, ?, ?)",
-			2, "Longbow", 7.5, 12, 1, 2, 1, "Sword", 10, 5, 3, 1, 3, "Ghost", 1, 1, 1, 9);
 		app.Do("wait 1", "see cartarget cartarget", "wait 0.2");
 		Assert.Equal("Weapons\n\nName: 'Sword' Damage:10 Cost:5 Weight:3 Type:Blade\nName: 'Longbow' Damage:7.5 Cost:12 Weight:1 Type:Bow\n" +
-			"\nFirst record where the WeaponID > 4: No record found\n", App.Find(Root).GetComponent<GUIText>().text);
-		db.Execute("INSERT INTO Weapon VALUES (?, ?, ?, ?, ?, ?)", 7, "Axe", 9, 4, 4, 1);
+			"Name: 'Oak Staff' Damage:6 Cost:8 Weight:2 Type:Staff\nName: 'Dagger' Damage:4 Cost:2 Weight:0.5 Type:Blade\n" +
+			"Name: 'Crossbow' Damage:9 Cost:15 Weight:4 Type:Bow\n\nFirst record where the WeaponID > 4: Crossbow\n", App.Find(Root).GetComponent<GUIText>().text);
+		App.PA.ardb.dbManager.Execute("DELETE FROM Weapon WHERE WeaponID > ?", 4);
 		var table = App.Find(Root).AddComponent<SimpleTable>();
-		table.dbManager = db;
+		table.dbManager = App.PA.ardb.dbManager;
 		table.outputText = App.Find(Root).GetComponent<GUIText>();
 		app.Do("wait 0.1");
-		Assert.EndsWith("Name: 'Axe' Damage:9 Cost:4 Weight:4 Type:Blade\n\nFirst record where the WeaponID > 4: Axe\n", table.outputText.text);
+		Assert.EndsWith("Type:Blade\n\nFirst record where the WeaponID > 4: No record found\n", table.outputText.text);
 	}
 
 	const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGP4z8AARAwQCgAf7gP9i18U1AAAAABJRU5ErkJggg=="; // 2x2 red

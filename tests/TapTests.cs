@@ -82,7 +82,9 @@ public class TapTests
   {'name': 'a', 'position': [-0.4,0,0], 'scale': [0.5,0.5,0.5], 'components': [ {'type': 'BoxCollider'}, {'type': 'ARMarkers', 'HaveScaleObj': true, 'ScaleObj': 'a', 'ST1': 'a1', 'ST2': 'a2'} ]},
   {'name': 'b', 'position': [0.4,0,0], 'scale': [0.5,0.5,0.5], 'components': [ {'type': 'BoxCollider'}, {'type': 'ARMarkers', 'HaveScaleObj': true, 'ScaleObj': 'b', 'ST1': 'b1', 'ST2': 'b2'} ]},
   {'name': 'a1', 'position': [-0.4,0,0], 'scale': [0.5,0.5,0.5]}, {'name': 'a2', 'position': [-0.4,0.3,0], 'scale': [0.8,0.8,0.8]},
-  {'name': 'b1', 'position': [0.4,0,0], 'scale': [0.6,0.6,0.6]}, {'name': 'b2', 'position': [0.4,0.3,0], 'scale': [0.8,0.8,0.8]} ] }");
+  {'name': 'b1', 'position': [0.4,0,0], 'scale': [0.6,0.6,0.6]}, {'name': 'b2', 'position': [0.4,0.3,0], 'scale': [0.8,0.8,0.8]} ] }", null,
+			("house/ahouse.unity3d", @"{ ""name"": ""house"", ""children"": [ {""name"": ""h"", ""components"": [ {""type"": ""BoxCollider""},
+  {""type"": ""ARMarkers"", ""HaveScaleObj"": true, ""ScaleObj"": ""h"", ""ST1"": """", ""ST2"": ""h2""} ]}, {""name"": ""h2"", ""scale"": [0.5,0.5,0.5]} ] }"));
 		Transform a = Car("a").transform, b = Car("b").transform;
 		app.Do("tap 107 640", "wait 1.2");
 		Assert.Equal((new Vector3(-0.4f, 0.3f, 0), 0.8f), (a.position, a.localScale.x));   // a enlarged
@@ -91,6 +93,9 @@ public class TapTests
 		Assert.Equal((new Vector3(0.4f, 0.3f, 0), 0.8f), (b.position, b.localScale.x));
 		app.Do("tap 613 640", "wait 1.2");
 		Assert.Equal((new Vector3(0.4f, 0, 0), 0.6f), (b.position, b.localScale.x));       // b tapped again: to its ST1
+		app.Do("tap 613 640", "lose", "see housetarget housetarget", "wait 1", "tap 360 640", "wait 1.2");
+		Assert.Equal(0.5f, App.Find("cloudroot/house(Clone)/h").transform.localScale.x);  // after a new load, h enlarged
+		Assert.DoesNotContain("ERROR", app.Log);
 	}
 
 	[Fact]
@@ -208,7 +213,7 @@ public class TapTests
 		Collider bodyc = Car("body").collider, pad = Car("pad").collider;
 		var radio = Car("radio").audio;
 		app.Do("press Actions/UIAction SwitchL_Camera", "wait 1", "press Actions/UIAction SwithAR_Camera");   // back in AR: hidden till found
-		Assert.Equal((false, true, false, true, 0.02f), (body.enabled, sign.enabled, bodyc.enabled, pad.enabled, radio.volume));
+		Assert.Equal((false, false, false, false, 0.02f), (body.enabled, sign.enabled, bodyc.enabled, pad.enabled, radio.volume));
 		app.Do("lose", "see cartarget cartarget", "wait 1");
 		Assert.Equal((true, true, true, true), (body.enabled, sign.enabled, bodyc.enabled, pad.enabled));
 		Assert.Equal(0.9f - 0.05f, radio.volume, 4);

@@ -62,11 +62,12 @@ public class UITests
 	{
 		using var app = new App();
 		var uia = App.PA.UIA;
-		app.Do("press Actions/UIAction TakePhoto", "wait 1");
+		app.Do("qr " + Content.Picture("redblue", 1, 2, new byte[] { 255, 0, 0, 255, 0, 0, 255, 255 }), "press Actions/UIAction TakePhoto", "wait 1");
 		Assert.True(uia.PhotoPanel.activeSelf && uia.PhotoPanelIsOn);
 		Assert.Equal(1f, uia.PhotoPanel.transform.localScale.x, 2);
 		var shot = (Texture2D)uia.PhotoTexture.mainTexture;
 		Assert.Equal((720, 1280), (shot.width, shot.height));
+		Assert.Equal((new Color32(0, 0, 255, 255), new Color32(255, 0, 0, 255)), (shot.GetPixels32()[0], shot.GetPixels32()[720 * 1280 - 1])); // the camera's picture
 		// The interface hidden for the capture is back.
 		Assert.True(App.Find("UI/HUD") != null && !publicvirable.IsTakingPhoto);
 

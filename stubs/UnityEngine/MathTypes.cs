@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mathf, Random, Rect and AnimationCurve.
+// Stand-in for Unity's Mathf, Random, Rect, Keyframe and AnimationCurve.
 using System;
 
 namespace UnityEngine
@@ -32,15 +32,33 @@ namespace UnityEngine
 		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 	}
 
-	// The straight curves of AnimationCurve.Linear: clamped before the start and after the end.
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// Straight lines between the keys (in time order): clamped before the first and after the last.
 	[Serializable]
 	public class AnimationCurve
 	{
-		float t0, v0, t1, v1;
+		public Keyframe[] keys = new Keyframe[0];
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
-			return new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
+			return new AnimationCurve { keys = new[] { new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd) } };
 		}
-		public float Evaluate(float t) { return t <= t0 ? v0 : t >= t1 ? v1 : v0 + (v1 - v0) * (t - t0) / (t1 - t0); }
+		public float Evaluate(float t)
+		{
+			if (keys.Length == 0) return 0f;
+			if (t <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (t < keys[i].time)
+				{
+					Keyframe a = keys[i - 1], b = keys[i];
+					return a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
+				}
+			return keys[keys.Length - 1].value;
+		}
 	}
 }

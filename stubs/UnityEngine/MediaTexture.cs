@@ -1,5 +1,5 @@
 // Stand-in for Unity's Texture and Texture2D: pixels kept in memory (rows from the bottom, as in Unity),
-// the screen read as blank (opaque black), image bytes decoded by StbImageSharp and PNG written by StbImageWriteSharp.
+// the screen read as the camera's picture, image bytes decoded by StbImageSharp and PNG written by StbImageWriteSharp.
 using System;
 using System.IO;
 
@@ -39,16 +39,20 @@ namespace UnityEngine
 		}
 		public void Apply() { }
 
-		// Copies the screen rectangle (pixels from the bottom left) to (destX, destY); the screen is blank.
+		// Copies the screen rectangle (pixels from the bottom left) to (destX, destY). Nothing is drawn, so the
+		// screen shows the camera's picture (ARCameraFeed) stretched over it, black where there is none.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			int x0 = (int)source.x, y0 = (int)source.y, rw = (int)source.width, rh = (int)source.height;
+			byte[] picture = ARCameraFeed.Pixels;
 			for (int y = 0; y < rh; y++)
 				for (int x = 0; x < rw; x++)
 				{
 					int sx = x0 + x, sy = y0 + y, tx = destX + x, ty = destY + y;
 					if (sx < 0 || sy < 0 || sx >= Screen.width || sy >= Screen.height || tx < 0 || ty < 0 || tx >= width || ty >= height) continue;
-					pixels[ty * width + tx] = new Color32(0, 0, 0, 255);
+					if (picture == null) { pixels[ty * width + tx] = new Color32(0, 0, 0, 255); continue; }
+					int i = ((Screen.height - 1 - sy) * ARCameraFeed.Height / Screen.height * ARCameraFeed.Width + sx * ARCameraFeed.Width / Screen.width) * 4;
+					pixels[ty * width + tx] = new Color32(picture[i], picture[i + 1], picture[i + 2], 255);
 				}
 		}
 

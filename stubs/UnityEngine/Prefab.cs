@@ -13,12 +13,15 @@ namespace UnityEngine
 	internal static class Prefab
 	{
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public;
+		// The named assets of the prefab being read: one per type and name, however often it is referenced.
+		static Dictionary<(Type, string), object> assets;
 
 		public static GameObject Parse(string json)
 		{
 			using (var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
 			{
 				var links = new List<Action<GameObject>>(); // references by path, set once the tree exists
+				assets = new Dictionary<(Type, string), object>();
 				var root = Build(doc.RootElement, null, links);
 				foreach (var link in links) link(root);
 				return root;
@@ -139,7 +142,10 @@ namespace UnityEngine
 			}
 			// assets (AudioClip, AnimationClip, Texture2D, Material, TextAsset, ...) and [Serializable] classes/structs:
 			// an object whose keys set members; an asset may also be just its name
+			string assetName = !typeof(Object).IsAssignableFrom(type) ? null : v.ValueKind == JsonValueKind.String ? v.GetString() : Str(v, "name");
+			if (assetName != null && assets.TryGetValue((type, assetName), out var shared)) return shared;
 			object obj = Activator.CreateInstance(type, true);
+			if (assetName != null) assets[(type, assetName)] = obj;
 			if (v.ValueKind == JsonValueKind.String && obj is Object named) { named.name = v.GetString(); return obj; }
 			foreach (var prop in v.EnumerateObject()) SetMember(obj, prop.Name, prop.Value, links);
 			return obj;

@@ -42,6 +42,22 @@ public class AndroidUnityPlayer { }
 public abstract class QCARAbstractBehaviour : MonoBehaviour
 {
 	protected AndroidUnityPlayer mAndroidUnityPlayer;
+	Vector3 scenePosition;
+	Quaternion sceneRotation;
+
+	void Awake()
+	{
+		scenePosition = transform.position;
+		sceneRotation = transform.rotation;
+	}
+
+	// A tracked target sets the pose of a camera that no rig holds: back where the scene put it.
+	internal void TrackingPose()
+	{
+		if (transform.parent != null) return;
+		transform.position = scenePosition;
+		transform.rotation = sceneRotation;
+	}
 }
 
 public static class QCARRuntimeUtilities

@@ -29,13 +29,21 @@ public abstract class TrackableBehaviour : MonoBehaviour
 		if (!mHandlers.Contains(handler)) mHandlers.Add(handler);
 	}
 
-	// What the camera reports for this target; handlers hear of every change.
+	// What the camera reports for this target; handlers hear of every change. Tracking poses the AR camera.
 	internal void SetStatus(Status status)
 	{
 		if (status == mStatus) return;
 		Status previous = mStatus;
 		mStatus = status;
+		if (status == Status.TRACKED)
+			foreach (var camera in Vuforia.SceneComponents.All<QCARAbstractBehaviour>()) camera.TrackingPose();
 		foreach (var h in mHandlers.ToArray()) h.OnTrackableStateChanged(previous, status);
+	}
+
+	// A disabled target is no longer tracked.
+	void OnDisable()
+	{
+		if (mStatus == Status.TRACKED) SetStatus(Status.NOT_FOUND);
 	}
 }
 
