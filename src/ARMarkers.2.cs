@@ -153,9 +153,9 @@ public class EnventAction : MonoBehaviour
 
 		if (objMarkerCanTouch) {
 			ARMarkers armark = ActionObject.gameObject.GetComponent<ARMarkers> ();
-			// Both lookups run before lastHitObj is overwritten, so lastarmark refers to the
-			// previously hit marker.
-			ARMarkers lastarmark = publicvirable.lastHitObj.GetComponent<ARMarkers> ();//上个动画对象的ARmarker脚本
+			// The enlarged and the moved objects carry their own settings, so lastarmark and
+			// lastactionmark restore them whatever was hit since.
+			ARMarkers lastarmark = publicvirable.lastScalObj.GetComponent<ARMarkers> ();//上个动画对象的ARmarker脚本
 			ARMarkers lastactionmark = publicvirable.lastactionobj.GetComponent<ARMarkers> ();//上个动作对象的ARmarker脚本
 
 			// From this point lastHitObj is the current object, and any later trigger reads it as
@@ -549,6 +549,7 @@ public class ReTex : MonoBehaviour
 		photoTex.Apply ();
 
 		Color32[] mycolor = photoTex.GetPixels32 (); 
+		Destroy (photoTex);
 
 		// Extract the player's card
 		Color32[] colors = new Color32[extractedTexWidth * extractedTexHeight];
@@ -570,11 +571,12 @@ public class ReTex : MonoBehaviour
 				// Samples that fall outside the screen are left at the default Color32, so those
 				// parts of the extracted texture stay black with zero alpha.
 				if (screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height) {
-					colors [(int)(y * extractedTexWidth + x)] = mycolor [lineY + (int)screenpos.x - 1];
+					colors [(int)(y * extractedTexWidth + x)] = mycolor [lineY + (int)screenpos.x];
 				}
 			}
 		}
 		// Set the texture of our plane material to the texture of the player's card
+		if (extractedTex != null) Destroy (extractedTex);
 		extractedTex = new Texture2D (extractedTexWidth, extractedTexHeight, TextureFormat.RGB24, false);
 		extractedTex.filterMode = FilterMode.Bilinear;
 		extractedTex.SetPixels32 (colors);

@@ -248,6 +248,7 @@ public class CameraSetAction : MonoBehaviour {
 			if(caminfo.bgtexture!=null){
 				panosphere.SetActive(true);
 				panosphere.transform.renderer.material.mainTexture=caminfo.bgtexture;
+				lastSphereTexture=caminfo.bgtexture;
 			}else{
 				cameraScale.backgroundColor=caminfo.bgcolor;
 			}
@@ -456,6 +457,7 @@ public class CameraSetAction : MonoBehaviour {
 
 				panosphere.SetActive(true);
 				panosphere.transform.renderer.material.mainTexture=pcaminfo.bgtexture;
+				lastSphereTexture=pcaminfo.bgtexture;
 			}else{
 			cameraScale.backgroundColor=pcaminfo.bgcolor;
 			}
@@ -545,6 +547,7 @@ public class CameraSetAction : MonoBehaviour {
 		
 		cameraScale.enabled=false;
 		ARCamera.camera.enabled=true;
+		ARCamera.GetComponent<QCARBehaviour>().enabled=true;
 		cameraScale.GetComponent<LookCam>().enabled=false;
 	}
 	/// <summary>
@@ -628,6 +631,7 @@ public class CameraSetAction : MonoBehaviour {
 
 		panosphere.transform.position=new Vector3(0,100,0);
 		panosphere.transform.renderer.material.mainTexture=pv.panotexture;
+		lastSphereTexture=pv.panotexture;
 
 		// In gyro mode the camera follows P_Camera. Otherwise it orbits in place at a fixed
 		// distance of -0.1 with pitch limited to ±90°, and move and zoom are off.

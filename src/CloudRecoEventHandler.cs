@@ -141,6 +141,7 @@ public class CloudRecoEventHandler : MonoBehaviour, ICloudRecoEventHandler
     #region MONOBEHAVIOUR_METHODS
     private void Start()
     {
+		mPA=(mPublicActions)FindObjectOfType(typeof(mPublicActions));
         // Register this event handler at the cloud reco behaviour
         StartReco();
     }

@@ -90,6 +90,7 @@ public class DownloadAndInstance : MonoBehaviour {
             }
             else
             {
+                UnloadLoadingObj();
                 Destroy(this.gameObject);
             }
         }
@@ -113,9 +114,12 @@ public class DownloadAndInstance : MonoBehaviour {
             }
 			// A download is always saved to the cache, even when ignor skips showing it.
 			yield return StartCoroutine(SaveUnity3d(temars, www.bytes));
+			// instantSource removes this loader; with ignor nothing else does.
+			if (ignor) Destroy(this.gameObject);
 		}
         else
         {
+            UnloadLoadingObj();
             Destroy(this.gameObject);
         }
     }

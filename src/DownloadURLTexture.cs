@@ -96,6 +96,7 @@ public class DownloadURLTexture : MonoBehaviour {
         else
         {
             // A failed download raises no event, so listeners are not told about it.
+            UnloadLoadingObj();
             Destroy(this.gameObject);
         }
     }

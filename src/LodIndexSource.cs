@@ -254,13 +254,13 @@ public class LodIndexSource : MonoBehaviour
         }
         else if (getpath.error != null)
         {
-            StartCoroutine(IElodOfllineData(lodunity, enterway));
             if (publicvirable.IsInternet)
             {
                 mPA.VC.URLnowindex = 0;
                 mPA.VC.mCheckVersion();
                 publicvirable.IsInternet = false;
             }
+            StartCoroutine(IElodOfllineData(lodunity, enterway));
         }
         else
         {
@@ -280,7 +280,8 @@ public class LodIndexSource : MonoBehaviour
         {
             publicvirable.CamMod mCamMod;
 
-            if (arsource.sourcearindex.cloadkind == "0")
+            // As online, automatic recognition always uses the AR camera.
+            if (enterway == "0" || arsource.sourcearindex.cloadkind == "0")
             {
                 mCamMod = publicvirable.CamMod.ARCamera;
             }

@@ -25,8 +25,8 @@ public class LookCam : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		dist += Time.deltaTime * zoomSpeed*.01f;
-		camera.fieldOfView = dist;
 		dist = Mathf.Clamp(dist, 30f, 80f);
+		camera.fieldOfView = dist;
 		// Decays zoom velocity; at 60 fps about 93% remains each frame.
 		zoomSpeed *= (1-Time.deltaTime*4);
 		

@@ -9,7 +9,7 @@ public class MaskOutBehaviour : MaskOutAbstractBehaviour
 		if (QCARRuntimeUtilities.IsQCAREnabled())
 		{
 			// Only the count is used here. Every material slot is replaced by maskMaterial below.
-			int numMaterials = renderer.materials.Length;
+			int numMaterials = renderer.sharedMaterials.Length;
 
 			if(numMaterials == 1)
 			{

@@ -117,7 +117,7 @@ public class MovieMarker : MonoBehaviour {
 			}
 			
 		}
-		else
+		else if(!IsLoading)
 		{
 			IsLoading = true;
 			GameObject downloadObj = new GameObject("DownloadMOV");

@@ -146,10 +146,10 @@ public class MovieMarker2 : MonoBehaviour {
 		transform.renderer.material = MtPlaneMovie;
 		if(Application.isEditor && publicvirable.isMaker)
 		{	
-			if(TestMoviePath != string.Empty)
-			{m_movieTexture.MoviePath =Application.persistentDataPath+"/"+MovieName;}
+			if(TestMoviePath == string.Empty)
+			{m_movieTexture.MoviePath =publicvirable.temAssetPath+MovieName;}
 			else
-			{m_movieTexture.MoviePath =TestMoviePath;}
+			{m_movieTexture.MoviePath =TestMoviePath+MovieName;}
 		}
 		else
 		{	m_movieTexture.MoviePath = publicvirable.temAssetPath+MovieName;}

@@ -167,11 +167,11 @@ public class RTSCam : MonoBehaviour {
 		// Apply the zoom speed
 		publicvirable.dist += Time.deltaTime * zoomSpeed  * 0.01f ;
 		
-		// Move the camera on the z axis based on the zoom level
-		transform.localPosition = new Vector3(0, 0, publicvirable.dist);
-		
 		// Limit dist between min and max
 		publicvirable.dist = Mathf.Clamp(publicvirable.dist, publicvirable.mindis, publicvirable.maxdis);
+		
+		// Move the camera on the z axis based on the zoom level
+		transform.localPosition = new Vector3(0, 0, publicvirable.dist);
 		
 		// Damping
 		orbitSpeedX *= 1f - Time.deltaTime * 12f;

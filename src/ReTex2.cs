@@ -153,6 +153,7 @@ public class ReTex2 : MonoBehaviour
                     if (mSynchronous > waitPaintTime)
                     {
                         StartPaint();
+                        mSynchronous = 0;
                     }
 
                 }
@@ -197,6 +198,7 @@ public class ReTex2 : MonoBehaviour
         photoTex.Apply();
 
         Color32[] mycolor = photoTex.GetPixels32();
+        Destroy(photoTex);
      
         Color32[] colors = new Color32[extractedTexWidth * extractedTexHeight];
       
@@ -227,13 +229,14 @@ public class ReTex2 : MonoBehaviour
 
                 if (screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height)
                 {
-                    colors[i * extractedTexWidth + j] = mycolor[x + y - 1];
+                    colors[i * extractedTexWidth + j] = mycolor[x + y];
                 }
 
 
             }
         }
 
+        if (extractedTex != null) Destroy(extractedTex);
         extractedTex = new Texture2D(extractedTexWidth, extractedTexHeight, TextureFormat.RGB24, false);
 
         extractedTex.filterMode = FilterMode.Bilinear;

@@ -77,7 +77,7 @@ public class UniWebAction : MonoBehaviour
 					Convert.ToInt32 (mRect.height * scale * Screen.width),
 					Convert.ToInt32 (mRect.x * scale * Screen.height),
 					Convert.ToInt32 (mRect.y * scale * Screen.width),
-					Convert.ToInt32 (mRect.width * scale * Screen.width)
+					Convert.ToInt32 (mRect.width * scale * Screen.height)
 					);
 			}
 			if (hidetoolbar)

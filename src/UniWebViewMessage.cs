@@ -3,7 +3,7 @@ using UnityEngine;
 
 public struct UniWebViewMessage {
 	
-	public UniWebViewMessage(string rawMessage) {
+	public UniWebViewMessage(string rawMessage) : this() {
 		this.rawMessage = rawMessage;
 		string[] part1 = rawMessage.Split(new[] { "://" }, System.StringSplitOptions.None);
 

@@ -96,7 +96,11 @@ public class WEBMarker : MonoBehaviour {
        
         if (string.Equals(message.path, "doaction"))
         {
-            if (message.args.ContainsKey("param") && message.args["param"].Length > 0)
+            if (!message.args.ContainsKey("obj") || System.Array.IndexOf(messageobj, GameObject.Find(message.args["obj"])) == -1)
+            {
+                // Only the objects that this page lists in messageobj take its actions.
+            }
+            else if (message.args.ContainsKey("param") && message.args["param"].Length > 0)
             {
 
                
@@ -213,7 +217,7 @@ public class WEBMarker : MonoBehaviour {
             if (message.args.ContainsKey("url") && message.args["url"].Length > 0)
             {
 
-                mPA.sa.Shareurl(message.args["title"], message.args["url"]);
+                mPA.sa.Shareurl(message.args.ContainsKey("title") ? message.args["title"] : string.Empty, message.args["url"]);
 
             }
 
@@ -230,7 +234,7 @@ public class WEBMarker : MonoBehaviour {
             if (message.args.ContainsKey("url") && message.args["url"].Length > 0)
             {
 
-                mPA.sa.ShareUrlImage(message.args["title"], message.args["url"]);
+                mPA.sa.ShareUrlImage(message.args.ContainsKey("title") ? message.args["title"] : string.Empty, message.args["url"]);
 
             }
 

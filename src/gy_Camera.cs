@@ -17,9 +17,8 @@ private Quaternion  rotFix;
 			// Quaternion(0,0,1,0) is a 180-degree turn about Z, applied after the gyro attitude to
 			// map the device frame onto the camera.
 			rotFix = new  Quaternion(0,0,1,0);
-			// A timeout of zero keeps the screen from dimming while the view follows the
-			// gyroscope.
-			Screen.sleepTimeout = 0;
+			// NeverSleep keeps the screen from dimming while the view follows the gyroscope.
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			}
 		}
 	

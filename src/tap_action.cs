@@ -299,9 +299,9 @@ public class tap_action : MonoBehaviour
         {
             ARMarkers notes = hit.transform.gameObject.GetComponent<ARMarkers>();
 
-            // Both reads happen before lastHitObj is replaced, so the previous object's settings
-            // can restore it; they are null if that object has no ARMarkers.
-            ARMarkers lastnotes = publicvirable.lastHitObj.GetComponent<ARMarkers>();
+            // The enlarged and the moved objects carry their own settings, so they can be restored
+            // whatever was tapped since; they are null if that object has no ARMarkers.
+            ARMarkers lastnotes = publicvirable.lastScalObj.GetComponent<ARMarkers>();
             ARMarkers lastactnotes = publicvirable.lastactionobj.GetComponent<ARMarkers>();
 
             publicvirable.lastHitObj = hit.transform;

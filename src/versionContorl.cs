@@ -122,7 +122,7 @@ public class versionContorl : MonoBehaviour {
                         {
                             Dictionary<string, object> serversaysData = Json.Deserialize(getversioninfo.text) as Dictionary<string, object>;
                             publicvirable.DownloadURL = (string)((Dictionary<string, object>)serversaysData["data"])["url"];
-                            temversion = float.Parse((string)((Dictionary<string, object>)serversaysData["data"])["version"]);
+                            temversion = float.Parse((string)((Dictionary<string, object>)serversaysData["data"])["version"], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -140,8 +140,9 @@ public class versionContorl : MonoBehaviour {
                 }
                 Debug.LogWarning(temversion);
                 Debug.LogWarning(publicvirable.DownloadURL);
-                // nowversion must parse as a float, or this throws and ends the check.
-                if (float.Parse(publicvirable.nowversion) < temversion)
+                // nowversion must parse as a float, or this throws and ends the check. A panel
+                // already shown stays.
+                if (float.Parse(publicvirable.nowversion, System.Globalization.CultureInfo.InvariantCulture) < temversion && !downloadIsOn)
                 {
                     yield return new WaitForSeconds(2f);
                     SwitchDownload();

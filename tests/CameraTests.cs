@@ -38,9 +38,10 @@ public class CameraTests
 		Assert.True(Mathf.Abs(Deg(T("L_Camera").eulerAngles.y)) < 1);
 		Near(Vector3.zero, T("L_Camera").position);
 
+		App.PA.CamSet.defaltL_Camera.HaveBG = true; // an orbit preset with a background, re-applied on the way
 		app.Do("wait 1", "press Actions/UIAction SwithAR_Camera");
 		Assert.Equal((publicvirable.CamMod.ARCamera, (Transform)null), (publicvirable.CameraMod, Cam.parent));
-		Assert.True(On<CloudRecoBehaviour>("CloudReco") && On<ImageTargetBehaviour>("CloudRecoTarget"));
+		Assert.True(On<CloudRecoBehaviour>("CloudReco") && On<ImageTargetBehaviour>("CloudRecoTarget") && On<QCARBehaviour>("ARCamera"));
 		Assert.False(On<RTSCam>("ARCamera") || body.enabled);
 		app.Do("see cartarget cartarget", "wait 0.2");
 		Assert.True(body.enabled);                                  // tracked again without a lose first
@@ -55,6 +56,7 @@ public class CameraTests
 		app.Do("press Actions/UIAction SwitchP_Camera", "wait 1");
 		Assert.Equal((publicvirable.CamMod.P_Camera, T("P_CameraRig/P_Camera")), (publicvirable.CameraMod, Cam.parent));
 		Assert.True(On<gy_Camera>("ARCamera") && On<P_CameraTap>("CloudRecoTarget/cloudroot"));
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 		Assert.False(On<RTSCam>("ARCamera") || On<CloudRecoBehaviour>("CloudReco"));
 		// The floor is shown, and the first tap (from the view's centre) puts the content on it.
 		Near(new Vector3(0, 0.27f, 0), T("pos").position);
@@ -117,6 +119,11 @@ public class CameraTests
 		Assert.InRange(halfway, 0.5f, 4.5f);
 		Near(new Vector3(5, 0, 0), T("P_CameraRig").position);
 		Near(Vector3.zero, sphere.transform.position);
+
+		// Another panorama in between: going back to the first shows it again.
+		cs.gotoPanoView(new _PanoView { ifgycamera = true, panotexture = new Texture2D(2, 2) });
+		cs.gotoReposView(new _ReposObj { ifgycamera = true, bgtexture = pano }, new Vector3(5, 0, 0));
+		Assert.Same(pano, sphere.transform.renderer.material.mainTexture);
 
 		// Reposition without a panorama (QR mode): live camera, no sphere, the orbit rig jumps to the spot.
 		cs.gotoReposView(new _ReposObj(), new Vector3(1, 0, 0));

@@ -26,6 +26,9 @@ public class LoadingTests
 		Assert.Equal(1, Rows("SELECT * FROM ararm WHERE cindex = 1 AND cname = 'car' AND cversion = '1'"));
 		Assert.Equal(1, Rows("SELECT * FROM ararm WHERE cindex = 2 AND cname = 'house'")); // linked arm
 		Assert.Equal(1, Rows("SELECT * FROM arlink WHERE cname = 'cartarget' AND clinkarm = '1'"));
+		File.Delete(Path.Combine(App.ContentDir, "files", "house", "ahouse.unity3d"));
+		app.Do("press Actions/Lod LodSourceManual housetarget", "wait 0.5");
+		Assert.Null(App.Find(Root + "loading")); // a bundle the server lacks takes its loading bar away
 	}
 
 	// Rule: manual/QR entry takes the camera mode from loadkind; automatic recognition always uses AR.
@@ -120,15 +123,16 @@ public class LoadingTests
 	[Fact]
 	public void Offline_ServerGone_SameTargetLoadsFromDatabaseAndCache()
 	{
-		using var app = new App();
+		using var app = new App(Content.Data(carLoadkind: "1"));
 		app.Do("wait 1", "see cartarget cartarget", "wait 1");
 		var first = App.Find(Root + "car(Clone)");
 		app.Do("press Actions/Lod LodSourceManual mystery", "wait 5"); // nothing found: the next load starts afresh
 		StartupTests.ServerData("not json");
 		int mark = app.Log.Length;
-		app.Do("press Actions/Lod LodSourceManual cartarget", "wait 2");
+		app.Do("lose", "see cartarget cartarget", "wait 2");
 		var car = App.Find(Root + "car(Clone)");
 		Assert.NotNull(car);
+		Assert.Equal(publicvirable.CamMod.ARCamera, publicvirable.CameraMod); // automatic recognition: AR, whatever the loadkind
 		Assert.NotSame(first, car);
 		Assert.DoesNotContain("Download New Version", app.LogSince(mark));
 		Assert.False(publicvirable.IsInternet);

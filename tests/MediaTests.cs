@@ -36,6 +36,7 @@ public class MediaTests
 			""HaveEndEnvent"": true, ""EnventObj"": [""end""]"), MovData, ("car/movie.mp4", "1"));
 		for (int i = 0; i < 30 && App.Find(Root + "/screen/loadingy") == null; i++) app.Do("wait 0.034");
 		Assert.NotNull(App.Find(Root + "/screen/loadingy").GetComponent<LoadingProgress>());
+		app.Do("press " + Root + "/screen TogglePlay"); // while it downloads
 		app.Do("wait 0.3");
 		string movie = App.PA.ardb.dbManager.DatabasePath.Replace("ar.db", "car/movie.mp4");
 		Assert.Null(App.Find(Root + "/screen/loadingy"));
@@ -160,6 +161,10 @@ public class MediaTests
 		var mats = App.Find(Root).GetComponent<ReTex2>().ActionMaterial;
 		Assert.All(mats, m => Assert.Equal(8, m.mainTexture.width));
 		Assert.Contains("[openurl] http://127.0.0.1/end", app.Log);
+		app.Do("press " + Root + " RePaint", "wait 0.5");
+		Assert.False(Obj("act").activeSelf); // the card still in view: the wait starts over
+		app.Do("wait 1");
+		Assert.True(Obj("act").activeSelf);
 	}
 
 	// A sheet of four 10x10 frames side by side; frame 2 is trimmed (spriteSourceSize).
@@ -256,6 +261,8 @@ public class MediaTests
 		string url = App.ServerUrl + "files/car/";
 		using var app = Load(@"{""type"": ""URLTextureMarker"", ""urltexture"": {""ObjTexture"": true, ""URLTextureObjs"": [""board""], ""url"": """ + url + @"pic.png"",
 			""haveLoading"": true, ""loadT"": [0, 0.1, 0], ""size"": 8}}", @"{ ""name"": ""board"", ""components"": [ {""type"": ""MeshRenderer""} ] },
+			{ ""name"": ""bad"", ""components"": [ {""type"": ""URLTextureMarker"", ""urltexture"": {""ObjTexture"": true, ""URLTextureObjs"": [""board""],
+			  ""url"": """ + url + @"none.png"", ""haveLoading"": true, ""size"": 8}} ] },
 			{ ""name"": ""text"", ""components"": [ {""type"": ""URLTextMarker"", ""urltext"": {""lables"": [""text/label"", ""text/label2""], ""TextURLs"": [""" + url + @"note.txt"", """ + url + @"none.txt""]}} ],
 			  ""children"": [ { ""name"": ""label"", ""components"": [ {""type"": ""UILabel""} ] }, { ""name"": ""label2"", ""components"": [ {""type"": ""UILabel"", ""text"": ""old""} ] } ] }", null, ("car/note.txt", "Hello"));
 		app.Do("wait 0.2", "press " + Root + " ActionStart");
@@ -266,6 +273,8 @@ public class MediaTests
 		Assert.Equal(new Color32(255, 0, 0, 255), tex.GetPixels32()[0]);
 		Assert.Null(App.Find("CloudRecoTarget/cloudroot/loading"));
 		Assert.Equal(1, Count(app.Log, "Download URLTexture")); // loadonce
+		app.Do("press " + Root + "/bad ActionStart", "wait 0.2");
+		Assert.Null(App.Find("CloudRecoTarget/cloudroot/loading")); // a failed download takes its loading bar away
 		app.Do("press " + Root + "/text ActionStart", "wait 0.2");
 		Assert.Equal("Hello", C<UILabel>("text/label").text);
 		Assert.NotNull(C<UILabel>("text/label").font);

@@ -1,4 +1,5 @@
 // Start-up and version check (versionContorl): online, update offer, next server, offline mode, back online.
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -47,11 +48,17 @@ public class StartupTests
 	{
 		var data = Content.Data(version).Replace("{base}files/app.apk", version == "0" ? "{base}files/version.json" : "{base}files/app.apk");
 		var files = Content.Files(("version.json", "{\"data\":{\"url\":\"" + App.ServerUrl + "files/new.apk\",\"version\":\"3.0\"}}"));
-		using var app = new App(data, files);
-		app.Do("wait 3");
-		Assert.NotNull(App.Find("UI/DownloadPanel"));
-		app.Do("press Actions/versionContorl OpenURL");
-		Assert.Contains("[openurl] " + App.ServerUrl + opened, app.Log);
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a phone that writes decimals with a comma
+		try
+		{
+			using var app = new App(data, files);
+			app.Do("wait 3");
+			Assert.NotNull(App.Find("UI/DownloadPanel"));
+			app.Do("press Actions/versionContorl OpenURL");
+			Assert.Contains("[openurl] " + App.ServerUrl + opened, app.Log);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

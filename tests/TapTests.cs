@@ -81,6 +81,7 @@ public class TapTests
 		using var app = Load(@"{ 'name': 'car', 'children': [
   {'name': 'a', 'position': [-0.4,0,0], 'scale': [0.5,0.5,0.5], 'components': [ {'type': 'BoxCollider'}, {'type': 'ARMarkers', 'HaveScaleObj': true, 'ScaleObj': 'a', 'ST1': 'a1', 'ST2': 'a2'} ]},
   {'name': 'b', 'position': [0.4,0,0], 'scale': [0.5,0.5,0.5], 'components': [ {'type': 'BoxCollider'}, {'type': 'ARMarkers', 'HaveScaleObj': true, 'ScaleObj': 'b', 'ST1': 'b1', 'ST2': 'b2'} ]},
+  {'name': 'c', 'position': [0.07,0,0], 'scale': [0.1,0.1,0.1], 'components': [ {'type': 'BoxCollider'}, {'type': 'ARMarkers'} ]},
   {'name': 'a1', 'position': [-0.4,0,0], 'scale': [0.5,0.5,0.5]}, {'name': 'a2', 'position': [-0.4,0.3,0], 'scale': [0.8,0.8,0.8]},
   {'name': 'b1', 'position': [0.4,0,0], 'scale': [0.6,0.6,0.6]}, {'name': 'b2', 'position': [0.4,0.3,0], 'scale': [0.8,0.8,0.8]} ] }", null,
 			("house/ahouse.unity3d", @"{ ""name"": ""house"", ""children"": [ {""name"": ""h"", ""components"": [ {""type"": ""BoxCollider""},
@@ -88,8 +89,8 @@ public class TapTests
 		Transform a = Car("a").transform, b = Car("b").transform;
 		app.Do("tap 107 640", "wait 1.2");
 		Assert.Equal((new Vector3(-0.4f, 0.3f, 0), 0.8f), (a.position, a.localScale.x));   // a enlarged
-		app.Do("tap 613 640", "wait 1.2");
-		Assert.Equal((new Vector3(-0.4f, 0, 0), 0.5f), (a.position, a.localScale.x));      // a back, b enlarged
+		app.Do("tap 404 640", "wait 0.5", "tap 613 640", "wait 1.2");
+		Assert.Equal((new Vector3(-0.4f, 0, 0), 0.5f), (a.position, a.localScale.x));      // c tapped between; a back, b enlarged
 		Assert.Equal((new Vector3(0.4f, 0.3f, 0), 0.8f), (b.position, b.localScale.x));
 		app.Do("tap 613 640", "wait 1.2");
 		Assert.Equal((new Vector3(0.4f, 0, 0), 0.6f), (b.position, b.localScale.x));       // b tapped again: to its ST1

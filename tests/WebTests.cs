@@ -38,6 +38,7 @@ public class WebTests
 		Assert.Equal(new UniWebViewEdgeInsets(1280 / 15, 0, 0, 0), publicv.mwebview.insets);
 
 		app.Do("webmsg uniwebview://doaction?obj=Actions/UIAction&function=SwitchMenu",
+			"webmsg uniwebview://doaction?obj=Actions/UniWebAction&function=Close", // not one of the page's objects
 			"webmsg uniwebview://sendmessage?message=SwitchHelp",
 			"webmsg uniwebview://shareurl?title=Hi&url=http%3A%2F%2F127.0.0.1%2Fx",
 			"webmsg uniwebview://shareimage?title=Pic&url=" + Uri.EscapeDataString(App.ServerUrl + "files/pic.png"),
@@ -94,7 +95,7 @@ public class WebTests
 		using var app = new App();
 		var uwa = App.PA.uwa;
 		UniWebView shown = null;
-		// Portrait with a custom rect: x and width scale by the height, y and height by the width; the toolbar hides.
+		// A custom rect: x and width scale by the height, y and height by the width; the toolbar hides.
 		uwa.OpenURL(true, new Rect(0.1f, 0.2f, 0.3f, 0.4f), false, "", v => shown = v, true, true, false);
 		Assert.Same(shown, publicv.mwebview);
 		Assert.Equal(new UniWebViewEdgeInsets(128, 144, 384, 288), shown.insets);
@@ -108,6 +109,8 @@ public class WebTests
 		Assert.True(shown.zoomEnable && uwa.webtoolbar.activeSelf);
 		Assert.Single(uwa.GetComponents<UniWebView>());
 		Assert.Equal(2, app.Log.Split("[webview] clean cache").Length);
+		uwa.OpenURL(true, new Rect(0.1f, 0.2f, 0.3f, 0.4f), false, "", v => { }, false, true, false);
+		Assert.Equal(new UniWebViewEdgeInsets(512, 72, 256, 216), shown.insets); // landscape: top, left, bottom, right from height, x, y, width
 		uwa.Close();
 		Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
 	}

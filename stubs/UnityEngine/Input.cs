@@ -57,6 +57,8 @@ namespace UnityEngine
 		internal static void Reset() { width = 720; height = 1280; screenOrientation = ScreenOrientation.Portrait; }
 	}
 
+	public static class SleepTimeout { public const int NeverSleep = -1; }
+
 	public static class GUI
 	{
 		static Vector2? pendingClick, click;
