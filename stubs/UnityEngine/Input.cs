@@ -54,7 +54,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Reset() { width = 720; height = 1280; screenOrientation = ScreenOrientation.Portrait; }
+		internal static void Reset() { width = 720; height = 1280; sleepTimeout = 0; screenOrientation = ScreenOrientation.Portrait; }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; }
