@@ -41,11 +41,11 @@ public class DownloadAndInstance : MonoBehaviour {
         int nuu = Random.Range(0, 2);
         if (nuu == 0)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading0"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
         else if (nuu == 1)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading1"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }
         
         LoadingObj.transform.parent = GameObject.Find("CloudRecoTarget/cloudroot").transform;

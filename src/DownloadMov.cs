@@ -32,11 +32,11 @@ public class DownloadMov : MonoBehaviour {
         int nuu = Random.Range(0, 2);
         if (nuu == 0)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading0"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
         else if (nuu == 1)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading1"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }
         LoadingObj.transform.name = "loadingf";
         LoadingObj.transform.parent = GameObject.Find("CloudRecoTarget/cloudroot").transform;
@@ -56,7 +56,7 @@ public class DownloadMov : MonoBehaviour {
     {
         // Unlike LoadLoadingObj, this always uses loading1 and attaches it to loadingPos rather
         // than cloudroot.
-        LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading1"));
+        LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         LoadingObj.transform.name = "loadingy";
         LoadingObj.transform.position = loadingPos.position;
         LoadingObj.transform.eulerAngles = loadingPos.eulerAngles;

@@ -37,11 +37,11 @@ public class DownloadURLTexture : MonoBehaviour {
         int nuu = Random.Range(0, 2);
         if (nuu == 0)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading0"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
         else if (nuu == 1)
         {
-            LoadingObj = (GameObject)Instantiate((Object)Resources.Load("loading/loading1"));
+            LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }
         // The parent is set first, so the world pose set next holds regardless of cloudroot's
         // transform.

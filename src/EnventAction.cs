@@ -116,7 +116,7 @@ public class EnventAction : MonoBehaviour
 					// This is stored on the component, so a later trigger can replace the list
 					// before the callback from an earlier audio runs.
 					TempEnventObjects = armark2.EnventObject;
-					audioA.PlayWithCallback (tempaudio, armark2.IsAudioLoop, armark2.IsRandomPlay, (audio_action.AudioCallback)SendEnventAction);
+					audioA.PlayWithCallback (tempaudio, armark2.IsAudioLoop, armark2.IsRandomPlay, SendEnventAction);
 				} else {
 					audioA.PlayWithCallback (tempaudio, armark2.IsAudioLoop, armark2.IsRandomPlay, null);
 				}
@@ -571,7 +571,7 @@ public class ReTex : MonoBehaviour
 				// Samples that fall outside the screen are left at the default Color32, so those
 				// parts of the extracted texture stay black with zero alpha.
 				if (screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height) {
-					colors [(int)(y * extractedTexWidth + x)] = mycolor [lineY + (int)screenpos.x];
+					colors [y * extractedTexWidth + x] = mycolor [lineY + (int)screenpos.x];
 				}
 			}
 		}

@@ -60,8 +60,7 @@ public class GetObjMessage : MonoBehaviour
 
             for (var i = 0; i < jsonobj.Count; i++)
             {
-                var temars = new ARSource();
-                temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobj[i]));
+                var temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobj[i]));
 
 
                 // The bundle file name is "a" + name + ".unity3d", e.g. name "car" gives

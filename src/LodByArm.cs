@@ -54,8 +54,7 @@ public class LodByArm : MonoBehaviour
 
             for (var i = 0; i < jsonobj.Count; i++)
             {
-                var temars = new ARSource();
-                temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobj[i]));
+                var temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobj[i]));
 
 
                 var Sourcename = "a" + temars.name + ".unity3d";

@@ -144,9 +144,7 @@ public class LodIndexSource : MonoBehaviour
                 // their count, e.g. five keys give entries "0" and "1".
                 for (var i = 0; i < (jsonobjall.Count - 3); i++)
                 {
-                    var temars = new ARSource();
-
-                    temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobjall[i.ToString()]));
+                    var temars = mjP.PhraseJsonToARSource(Json.Serialize(jsonobjall[i.ToString()]));
 
                     // Online bundle names use the platform prefix, e.g. platform "a" and name
                     // "car" give "car/acar.unity3d".
@@ -325,10 +323,9 @@ public class LodIndexSource : MonoBehaviour
                 {
                     for (var i = 0; i < arsource.ararmlist.Count; i++)
                     {
-                        var mtl = new TrasformLocate();
                         // Location JSON is parsed for every bundle, but kept only when iflocation
                         // is "1" or "2".
-                        mtl = mjP.PhraseJsonToTrasformLocate(arsource.ararmlist[i].clocation);
+                        var mtl = mjP.PhraseJsonToTrasformLocate(arsource.ararmlist[i].clocation);
 
                         if (arsource.ararmlist[i].ciflocation == "1")
                         {

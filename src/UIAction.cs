@@ -174,7 +174,7 @@ public class UIAction : MonoBehaviour {
 		// close was cut short.
 		PhotoPanel.transform.localScale=new Vector3(0f, 1f, 1f);
 		iTween.ScaleTo(PhotoPanel, iTween.Hash("time", 0.4, "x", 1, "easetype", iTween.EaseType.easeOutBack, "islocal", true));
-		PhotoTexture.mainTexture=(Texture) tex;
+		PhotoTexture.mainTexture=tex;
 	}
 
 	public void SavePhoto()

@@ -31,7 +31,7 @@ public class animation_action : MonoBehaviour {
 				n++;
 			}
 			
-			number=System.Convert.ToInt32(Mathf.Clamp(System.Convert.ToSingle(number), 0, clipCount-1));
+			number=(int)Mathf.Clamp(number, 0, clipCount-1);
 			
 			string aniname=alist[number].ToString();
 			
@@ -85,7 +85,7 @@ public class animation_action : MonoBehaviour {
 				n++;
 			}
 			
-			number=System.Convert.ToInt32(Mathf.Clamp(System.Convert.ToSingle(number), 0, clipCount-1));
+			number=(int)Mathf.Clamp(number, 0, clipCount-1);
 			
 			string aniname=alist[number].ToString();
 			
@@ -173,7 +173,7 @@ public class animation_action : MonoBehaviour {
 				n++;
 			}
 			
-			number=System.Convert.ToInt32(Mathf.Clamp(System.Convert.ToSingle(number), 0, clipCount-1));
+			number=(int)Mathf.Clamp(number, 0, clipCount-1);
 			string aniname=alist[number].ToString();
 			TouchObj.animation[aniname].speed=1.0f;
 			TouchObj.animation.Play(aniname);

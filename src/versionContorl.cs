@@ -96,8 +96,7 @@ public class versionContorl : MonoBehaviour {
         if (getversion.error == null && getversion.text.Length > 10)
         {
             print(getversion.text);
-            AppVersionInfo appvinfo = new AppVersionInfo();
-            appvinfo = mjP.PhraseJsonToAppVersionInfo(getversion.text);
+            AppVersionInfo appvinfo = mjP.PhraseJsonToAppVersionInfo(getversion.text);
             if (appvinfo.enabled)
             {
                 publicvirable.RandomRatePer = appvinfo.randomrate;
