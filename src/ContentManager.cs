@@ -107,12 +107,12 @@ public class ContentManager : MonoBehaviour , ITrackableEventHandler {
 
         // The try/catch swallows a missing "AudioAction" sibling or a missing AudioSource, so
         // fading silently does nothing.
-        float tt = 0;
+        float fromVolume = 0;
         try
         {
-            tt = transform.parent.FindChild("AudioAction").audio.volume;
+            fromVolume = transform.parent.FindChild("AudioAction").audio.volume;
             // Fades over 0.9 s, e.g. from 0.2 down to 0 at about 0.22 per second.
-            iTween.ValueTo(gameObject, iTween.Hash("name", "clip", "from", tt, "to", 0, "time", 0.9f, "easetype", iTween.EaseType.linear, "onupdate", "ChangeVol"));
+            iTween.ValueTo(gameObject, iTween.Hash("name", "clip", "from", fromVolume, "to", 0, "time", 0.9f, "easetype", iTween.EaseType.linear, "onupdate", "ChangeVol"));
         }
         catch
         {
@@ -123,13 +123,13 @@ public class ContentManager : MonoBehaviour , ITrackableEventHandler {
     public void AudiosoftResum()
     {
        
-        float tt = 0;
+        float fromVolume = 0;
 
         try
         {
-            tt = transform.parent.FindChild("AudioAction").audio.volume;
+            fromVolume = transform.parent.FindChild("AudioAction").audio.volume;
             // Fades back to MusicVol in 0.4 s, quicker than the fade out.
-            iTween.ValueTo(gameObject, iTween.Hash("name", "clip", "from", tt, "to", publicvirable.MusicVol, "time", 0.4f, "easetype", iTween.EaseType.linear, "onupdate", "ChangeVol"));
+            iTween.ValueTo(gameObject, iTween.Hash("name", "clip", "from", fromVolume, "to", publicvirable.MusicVol, "time", 0.4f, "easetype", iTween.EaseType.linear, "onupdate", "ChangeVol"));
         }
         catch
         {

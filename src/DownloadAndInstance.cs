@@ -37,13 +37,13 @@ public class DownloadAndInstance : MonoBehaviour {
     }
     IEnumerator IELoadLoadingObj() {
         
-        // Random.Range with ints excludes the upper bound, so nuu is only ever 0 or 1.
-        int nuu = Random.Range(0, 2);
-        if (nuu == 0)
+        // Random.Range with ints excludes the upper bound, so loadingVariant is only ever 0 or 1.
+        int loadingVariant = Random.Range(0, 2);
+        if (loadingVariant == 0)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
-        else if (nuu == 1)
+        else if (loadingVariant == 1)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }

@@ -29,12 +29,12 @@ public class DownloadMov : MonoBehaviour {
     }
     void LoadLoadingObj()
     {
-        int nuu = Random.Range(0, 2);
-        if (nuu == 0)
+        int loadingVariant = Random.Range(0, 2);
+        if (loadingVariant == 0)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
-        else if (nuu == 1)
+        else if (loadingVariant == 1)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }

@@ -34,12 +34,12 @@ public class DownloadURLTexture : MonoBehaviour {
     IEnumerator IELoadLoadingObj(Vector3 loadingP,Vector3 loadingR,Vector3 loadingS)
     {
         
-        int nuu = Random.Range(0, 2);
-        if (nuu == 0)
+        int loadingVariant = Random.Range(0, 2);
+        if (loadingVariant == 0)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading0"));
         }
-        else if (nuu == 1)
+        else if (loadingVariant == 1)
         {
             LoadingObj = (GameObject)Instantiate(Resources.Load("loading/loading1"));
         }

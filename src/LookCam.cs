@@ -4,7 +4,7 @@ using UnityEngine;
 public class LookCam : MonoBehaviour {
 	
 	float zoomSpeed;
-	float dist;
+	float fov;
 	// Use this for initialization
 	void Start () {
 	}
@@ -24,9 +24,9 @@ public class LookCam : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		dist += Time.deltaTime * zoomSpeed*.01f;
-		dist = Mathf.Clamp(dist, 30f, 80f);
-		camera.fieldOfView = dist;
+		fov += Time.deltaTime * zoomSpeed*.01f;
+		fov = Mathf.Clamp(fov, 30f, 80f);
+		camera.fieldOfView = fov;
 		// Decays zoom velocity; at 60 fps about 93% remains each frame.
 		zoomSpeed *= (1-Time.deltaTime*4);
 		

@@ -32,9 +32,9 @@ public class P_CameraTap : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		float ry = transform.rotation.eulerAngles.y;
-		Quaternion X = Quaternion.Euler(0f, ry, 0f) 
+		Quaternion yawRotation = Quaternion.Euler(0f, ry, 0f) 
 			* Quaternion.Euler(0f, -orbitSpeedY, 0f);
-		transform.rotation = X;
+		transform.rotation = yawRotation;
 		orbitSpeedY *= 1-Time.deltaTime*6;
 
 		publicvirable.scalvalue += Time.deltaTime * zoomSpeed * 0.01f;

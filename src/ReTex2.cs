@@ -224,12 +224,12 @@ public class ReTex2 : MonoBehaviour
                 Vector3 screenpos = Camera.main.WorldToScreenPoint(pos);
 
 
-                int x = (int)screenpos.y * Screen.width;
-                int y = (int)screenpos.x;
+                int lineY = (int)screenpos.y * Screen.width;
+                int column = (int)screenpos.x;
 
                 if (screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height)
                 {
-                    colors[i * extractedTexWidth + j] = mycolor[x + y];
+                    colors[i * extractedTexWidth + j] = mycolor[lineY + column];
                 }
 
 

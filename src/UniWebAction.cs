@@ -192,15 +192,15 @@ public class UniWebAction : MonoBehaviour
 		if (menuison) {
 			menuison=false;
 			foreach (Transform childtf in menutrans) {
-				Vector3 aa=childtf.GetComponent<ButtonLocationMarker> ().t1;
-				iTween.MoveTo (childtf.gameObject, iTween.Hash ("time", 0.2, "position", aa, "easeType", iTween.EaseType.easeInBack, "loopType", "none", "islocal", true));
+				Vector3 targetPos=childtf.GetComponent<ButtonLocationMarker> ().t1;
+				iTween.MoveTo (childtf.gameObject, iTween.Hash ("time", 0.2, "position", targetPos, "easeType", iTween.EaseType.easeInBack, "loopType", "none", "islocal", true));
 				yield return new WaitForSeconds(0.05f);
 			}
 		} else {
 			menuison=true;
 			foreach (Transform childtf in menutrans) {
-				Vector3 aa=childtf.GetComponent<ButtonLocationMarker> ().t2;
-				iTween.MoveTo (childtf.gameObject, iTween.Hash ("time", 0.2, "position", aa, "easeType", iTween.EaseType.easeInBack, "loopType", "none", "islocal", true));
+				Vector3 targetPos=childtf.GetComponent<ButtonLocationMarker> ().t2;
+				iTween.MoveTo (childtf.gameObject, iTween.Hash ("time", 0.2, "position", targetPos, "easeType", iTween.EaseType.easeInBack, "loopType", "none", "islocal", true));
 				yield return new WaitForSeconds(0.05f);
 			}
 		}

@@ -110,9 +110,9 @@ public class animation_action : MonoBehaviour {
 					
 					// In the stopped case the reverse runs the whole clip, so the callback waits
 					// the full length.
-					float tt=TouchObj.animation[aniname].length;
+					float delay=TouchObj.animation[aniname].length;
 					
-					StartCoroutine(DelayCallback(tt, callback));
+					StartCoroutine(DelayCallback(delay, callback));
 					
 					_armarker.Is3DOn=false;
 				}
@@ -132,9 +132,9 @@ public class animation_action : MonoBehaviour {
 					
 					// This reduces to the current time: for a 4 s clip at 1.5 s the reverse
 					// reaches 0 after 1.5 s, so the callback waits 1.5 s.
-					float tt=TouchObj.animation[aniname].length-(TouchObj.animation[aniname].length-TouchObj.animation[aniname].time);
+					float delay=TouchObj.animation[aniname].length-(TouchObj.animation[aniname].length-TouchObj.animation[aniname].time);
 					
-					StartCoroutine(DelayCallback(tt, callback));
+					StartCoroutine(DelayCallback(delay, callback));
 					
 					TouchObj.animation.Play(aniname);
 					_armarker.Is3DOn=false;

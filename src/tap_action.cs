@@ -27,7 +27,7 @@ public class tap_action : MonoBehaviour
     private bool isScaleOn = false;
     private bool isActionOn = false;
 
-    private int rd;
+    private int messageRoll;
 
     private Transform[] TempEnventObjects;
 
@@ -75,9 +75,9 @@ public class tap_action : MonoBehaviour
             float y = publicvirable.actionobj.rotation.eulerAngles.y;
             // Rebuilds the rotation from yaw alone, so any pitch or roll on the object is
             // discarded every frame.
-            Quaternion q2 = Quaternion.Euler(0f, y, 0f) * Quaternion.Euler(0f, -orbitSpeedY, 0f);
+            Quaternion yawRotation = Quaternion.Euler(0f, y, 0f) * Quaternion.Euler(0f, -orbitSpeedY, 0f);
 
-            publicvirable.actionobj.rotation = q2;
+            publicvirable.actionobj.rotation = yawRotation;
 		    // Spin decays by about 6 times the frame time per frame, so a drag gives a spin that
 		    // slows to a stop once the finger lifts.
 		    orbitSpeedY *= 1-(Time.deltaTime * 6);
@@ -218,9 +218,9 @@ public class tap_action : MonoBehaviour
         // Each multi-tap resets mSynchronous and rolls 0..999; a roll under RandomRatePer pulls a
         // message, so the rate is per thousand, e.g. 50 gives 5%.
         mPA.PM.mSynchronous = 0f;
-        rd = Random.Range(0, 1000);
-        print(rd + "__" + publicvirable.RandomRatePer);
-        if (rd < publicvirable.RandomRatePer) mPA.PM.RecieveOneMessage();
+        messageRoll = Random.Range(0, 1000);
+        print(messageRoll + "__" + publicvirable.RandomRatePer);
+        if (messageRoll < publicvirable.RandomRatePer) mPA.PM.RecieveOneMessage();
         if (UICamera.hoveredObject != null)
         {
             print(UICamera.hoveredObject);
@@ -488,11 +488,11 @@ public class tap_action : MonoBehaviour
 
             if (notes.HaveColorObj)
             {
-                int index = notes.col.Length;
+                int colorCount = notes.col.Length;
                 Renderer[] renderders = notes.ColorObj.GetComponentsInChildren<Renderer>(true);
                 // Colours cycle through col and wrap to index 0; an empty array throws on the
                 // wrap.
-                if (notes.ColorIndex < index - 1)
+                if (notes.ColorIndex < colorCount - 1)
                 {
                     // Touching .material gives each renderer its own material instance, so shared
                     // materials on other objects keep their colour.
@@ -509,9 +509,9 @@ public class tap_action : MonoBehaviour
             }
             if (notes.HaveTextureObj)
             {
-                int index = notes.textr.Length;
+                int textureCount = notes.textr.Length;
                 // Textures cycle like colours; the object must have a renderer.
-                if (notes.TextureIndex < index - 1)
+                if (notes.TextureIndex < textureCount - 1)
                 {
                     notes.TextureObj.renderer.material.mainTexture = notes.textr[notes.TextureIndex + 1];
                     notes.TextureIndex++;
