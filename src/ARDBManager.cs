@@ -62,8 +62,8 @@ public class ARDBManager : MonoBehaviour {
 	/// Gets the arms by name.
 	/// </summary>
 	/// <returns>The arms by name.</returns>
-	/// <param name="lodunity">Lodunityindexname or AppKey.</param>
-	/// <param name="enterway">Enterway,0 is idempotent, 1 for AppKey.</param>
+	/// <param name="lodunity">The index name, or its hash.</param>
+	/// <param name="enterway">Enterway, "0" or "1" looks up by name, any other by hash.</param>
 	public arlodarsource getArmsByName(string lodunity, string enterway){
 		arlodarsource returnsource = new arlodarsource();
         string[] ArstrArray;

@@ -47,7 +47,7 @@ public class UniWebAction : MonoBehaviour
 			menubg.transform.localScale = ts;
 		}
 		
-		// The RunningOnRetinaIOS shown here always returns false, so scale is 1.
+		// UniWebViewHelper.RunningOnRetinaIOS always returns false, so scale is 1.
 		float scale = UniWebViewHelper.RunningOnRetinaIOS () ? 0.5f : 1.0f;
 		// One fifteenth of the screen height, e.g. 1080 gives a 72 px top inset.
 		float toolbarHeight = Screen.height / 15.0f;
@@ -168,7 +168,7 @@ public class UniWebAction : MonoBehaviour
 		if (Screen.orientation != ScreenOrientation.Portrait) {
 			Screen.orientation = ScreenOrientation.Portrait;
 		}
-		if (publicvirable.CameraMod==0) {
+		if (publicvirable.CameraMod==publicvirable.CamMod.ARCamera) {
 			mPA.UIA.SwithAR_Camera ();
 		}
 	}
